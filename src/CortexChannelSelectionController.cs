@@ -1,0 +1,194 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+// Token: 0x02000326 RID: 806
+public class CortexChannelSelectionController : CortexBankedSceneController
+{
+	// Token: 0x06001571 RID: 5489 RVA: 0x000995B0 File Offset: 0x000977B0
+	public override void Awake()
+	{
+		base.Awake();
+		this.bindings = (UnityEngine.Object.FindObjectsOfType(typeof(CortexChannelSelectionBindings))[0] as CortexChannelSelectionBindings);
+		base.SetBankBindings(this.bindings);
+	}
+
+	// Token: 0x06001572 RID: 5490 RVA: 0x000995E0 File Offset: 0x000977E0
+	public override void Init()
+	{
+		base.Init();
+		base.SetActiveMenuButton(SingletonComponent<CortexMenuBindings>.instance.buttonChannelSelection);
+		this.UpdateStabilizedChannels();
+		for (int i = 0; i < 16; i++)
+		{
+			if (this.cortexModel.IsChannelStabilized(i))
+			{
+				this.ActivateChannel(i);
+				this.bindings.channelGainSliders[i].transform.parent.gameObject.SetActive(true);
+				this.bindings.channelLabels[i].gameObject.SetActive(true);
+			}
+			else
+			{
+				this.SetChannelActivity(i, false);
+				this.DeactivateChannel(i);
+			}
+		}
+		if (this.cortexModel != null)
+		{
+			this.UpdateBankedValues();
+		}
+	}
+
+	// Token: 0x06001573 RID: 5491 RVA: 0x00099698 File Offset: 0x00097898
+	private unsafe void UpdateStabilizedChannels()
+	{
+		if (this.cortexModel != null)
+		{
+			fixed (RenveTor.NativeMethods.bd32_t* ptr = &RenveTor.RenveTorProcess.BD32_ARRAY)
+			{
+				this.cortexAdapter.UpdateStabilizedChannels(this.cortexModel, ptr);
+			}
+		}
+	}
+
+	// Token: 0x06001574 RID: 5492 RVA: 0x000996E8 File Offset: 0x000978E8
+	private void DeactivateChannel(int i)
+	{
+		this.bindings.channelToggles[i].interactable = false;
+		this.bindings.channelToggles[i].GetComponentInParent<CanvasGroup>().alpha = 0.5f;
+		this.bindings.channelLabels[i].gameObject.SetActive(false);
+	}
+
+	// Token: 0x06001575 RID: 5493 RVA: 0x00099740 File Offset: 0x00097940
+	private void ActivateChannel(int i)
+	{
+		this.bindings.channelToggles[i].interactable = true;
+		this.bindings.channelToggles[i].GetComponentInParent<CanvasGroup>().alpha = 1f;
+		this.bindings.channelLabels[i].gameObject.SetActive(true);
+	}
+
+	// Token: 0x06001576 RID: 5494 RVA: 0x0009978C File Offset: 0x0009798C
+	private void SetChannelActivity(int i, bool active)
+	{
+		this.bindings.channelGainSliders[i].transform.parent.gameObject.SetActive(active);
+		this.bindings.channelToggles[i].isOn = active;
+		if (!active)
+		{
+			this.bindings.channelToggles[i].GetComponentInChildren<Text>().text = Loca.Translate("Cortex__deselection.channel.off", new TranslateOption[0]);
+		}
+		else
+		{
+			this.bindings.channelToggles[i].GetComponentInChildren<Text>().text = Loca.Translate("Cortex__deselection.channel.on", new TranslateOption[0]);
+		}
+	}
+
+	// Token: 0x06001577 RID: 5495 RVA: 0x0009985E File Offset: 0x00097A5E
+	public override void UpdateBankedValues()
+	{
+		if (this.selectedBank == 1)
+		{
+			for (int i = 0; i < 16; i++)
+			{
+				if (this.cortexModel.IsChannelStabilized(i))
+				{
+					this.ActivateChannel(i);
+					this.bindings.channelGainSliders[i].value = (float)this.cortexModel.getBank1ChannelGyroGain(i);
+					bool selected = this.cortexModel.getBank1ChannelSelection(i);
+					this.SetChannelActivity(i, selected);
+				}
+				else
+				{
+					this.SetChannelActivity(i, false);
+					this.DeactivateChannel(i);
+				}
+			}
+		}
+		else if (this.selectedBank == 2)
+		{
+			for (int j = 0; j < 16; j++)
+			{
+				if (this.cortexModel.IsChannelStabilized(j))
+				{
+					this.ActivateChannel(j);
+					this.bindings.channelGainSliders[j].value = (float)this.cortexModel.getBank2ChannelGyroGain(j);
+					bool selected = this.cortexModel.getBank2ChannelSelection(j);
+					this.SetChannelActivity(j, selected);
+				}
+				else
+				{
+					this.SetChannelActivity(j, false);
+					this.DeactivateChannel(j);
+				}
+			}
+		}
+	}
+
+	// Token: 0x06001578 RID: 5496 RVA: 0x0009988A File Offset: 0x00097A8A
+	public override void CopyBank(int targetBank)
+	{
+		if (targetBank == 1)
+		{
+			for (int i = 0; i < 16; i++)
+			{
+				this.cortexModel.setBank1ChannelSelection(i, this.bindings.channelToggles[i].isOn);
+				this.cortexModel.setBank1ChannelGyroGain(i, (int)this.bindings.channelGainSliders[i].value);
+			}
+		}
+		else if (targetBank == 2)
+		{
+			for (int j = 0; j < 16; j++)
+			{
+				this.cortexModel.setBank2ChannelSelection(j, this.bindings.channelToggles[j].isOn);
+				this.cortexModel.setBank2ChannelGyroGain(j, (int)this.bindings.channelGainSliders[j].value);
+			}
+		}
+	}
+
+	// Token: 0x06001579 RID: 5497 RVA: 0x000998B8 File Offset: 0x00097AB8
+	public void OnCheckboxValueChanged(int channel)
+	{
+		if (this.bindings.channelToggles[channel].isOn)
+		{
+			this.bindings.channelToggles[channel].GetComponentInChildren<Text>().text = Loca.Translate("Cortex__deselection.channel.on", new TranslateOption[0]);
+			this.bindings.channelGainSliders[channel].transform.parent.gameObject.SetActive(true);
+			if (this.selectedBank == 1)
+			{
+				this.cortexModel.setBank1ChannelSelection(channel, true);
+			}
+			else if (this.selectedBank == 2)
+			{
+				this.cortexModel.setBank2ChannelSelection(channel, true);
+			}
+		}
+		else
+		{
+			this.bindings.channelToggles[channel].GetComponentInChildren<Text>().text = Loca.Translate("Cortex__deselection.channel.off", new TranslateOption[0]);
+			this.bindings.channelGainSliders[channel].transform.parent.gameObject.SetActive(false);
+			if (this.selectedBank == 1)
+			{
+				this.cortexModel.setBank1ChannelSelection(channel, false);
+			}
+			else if (this.selectedBank == 2)
+			{
+				this.cortexModel.setBank2ChannelSelection(channel, false);
+			}
+		}
+	}
+
+	// Token: 0x0600157A RID: 5498 RVA: 0x000999D0 File Offset: 0x00097BD0
+	public void OnChannelGyroGainValueChanged(int index)
+	{
+		int value = (int)this.bindings.channelGainSliders[index].value;
+		if (this.selectedBank == 1)
+		{
+			this.cortexModel.setBank1ChannelGyroGain(index, value);
+		}
+		else if (this.selectedBank == 2)
+		{
+			this.cortexModel.setBank2ChannelGyroGain(index, value);
+		}
+	}
+
+	// Token: 0x040013DC RID: 5084
+	private CortexChannelSelectionBindings bindings;
+}
