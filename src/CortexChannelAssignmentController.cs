@@ -1,3 +1,4 @@
+using RenveTor;
 using System;
 using UnityEngine;
 

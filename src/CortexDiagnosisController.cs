@@ -63,7 +63,7 @@ public class CortexDiagnosisController : SceneController
 
         LockServos();
 
-        if (cortexModel.OutputSignal == CortexModel.CortexOutputSignal.PPM_SIGNAL)
+        if (cortexModel.OutputSignal == RenveTor.CortexModel.CortexOutputSignal.PPM_SUM)
         {
             bindings.panelFailsafe.gameObject.SetActive(true);
         }

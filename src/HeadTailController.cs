@@ -48,7 +48,7 @@ public class HeadTailController : BankedSceneController
 
     private unsafe void UpdateGyroAvailability()
     {
-        fixed (NativeMethods.bd32_t* axon_ = &RenveTorProcess.BD32_ARRAY[0])
+        fixed (NativeMethods.bd32_t* axon_ = &RenveTorProcess.BD32_ARRAY)
         {
             axonAdapter.UpdateGyroAvailabilityValues(axonModel, axon_);
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using RenveTor;
-using RenveTor.Device;
 using uGUIPanelManager;
 using UnityEngine.UI;
 

@@ -1,13 +1,8 @@
 using RenveTor;
 using UnityEngine;
-using Loca;
 using UnityEngine.UI;
 using uGUIPanelManager;
-using BDFramework.Events;
-using BDFramework.Components;
 using System.Collections;
-using BDFramework.Models.Axon;
-using BDFramework;
 using System;
 using UnityEngine.Events;
 
@@ -103,7 +98,7 @@ public class SetupAssiController : SingletonComponent<SetupAssiController>
         }
         else
         {
-            MessageText.text = Loca.Loca.Translate("SetupAssistantText__" + ss.Steps[step].TextLocaID);
+            MessageText.text = Loca.Translate("SetupAssistantText__" + ss.Steps[step].TextLocaID);
         }
 
         if (ss.Steps[step].CallEvent != null)
@@ -111,12 +106,12 @@ public class SetupAssiController : SingletonComponent<SetupAssiController>
             ss.Steps[step].CallEvent.Invoke();
         }
 
-        HeaderText.text = Loca.Loca.Translate(ss.HeaderText);
+        HeaderText.text = Loca.Translate(ss.HeaderText);
 
-        uGUIManagedPanel panel = uGUIManager.uGUIManager.FindPanel(ss.Scene);
-        if (panel == null || panel.panelState != uGUIPanelManager.PanelState.eVisible)
+        uGUIManagedPanel panel = uGUIManager.FindPanel(ss.Scene);
+        if (panel == null || panel.panelState != uGUIPanel.UGUI_PANELSTATE.SHOWN)
         {
-            uGUIManager.uGUIManager.ShowPanel(ss.Scene, false, false, false);
+            uGUIManager.ShowPanel(ss.Scene, false, false, false);
         }
         
         StartCoroutine(ShowDisablePanelsInSetupScene(ss));
@@ -364,12 +359,12 @@ public class SetupAssiController : SingletonComponent<SetupAssiController>
 
     public void ResetDeviceConfirmationPopup()
     {
-        uGUIManager.uGUIManager.ShowPanel("ResetToDefaultConfirmation", true, false, false);
+        uGUIManager.ShowPanel("ResetToDefaultConfirmation", true, false, false);
     }
 
     public void SkipIfPWM()
     {
-        if (AppController.instance.AxonModel.InputSignal == INPUT_SIGNAL.PPM)
+        if (AppController.instance.AxonModel.InputSignal == AxonModel.AxonInputSignal.PPM)
         {
             Debug.Log("Input sig:"+ AppController.instance.AxonModel.InputSignal +", currentStep is "+CurrentStep);
             if(navigatingForwardInWizard)

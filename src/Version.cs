@@ -59,4 +59,30 @@ public class Version : SingletonComponentSelf<Version> {
 			GUILayout.EndArea ();
 		}
 	}
+
+	// Where the version stands in a firmware image: the digits right after the marker.
+	public class VersionLocation {
+		public int Offset;
+		public int Length;
+		public int Number;
+	}
+
+	public VersionLocation GetVersionLocation (string path, string marker) {
+		VersionLocation location = new VersionLocation ();
+		if (!System.IO.File.Exists (path)) {
+			return location;
+		}
+		// Latin-1 keeps one character per byte, so string offsets are file offsets.
+		string image = System.Text.Encoding.GetEncoding (28591).GetString (System.IO.File.ReadAllBytes (path));
+		int markerIndex = image.IndexOf (marker, System.StringComparison.Ordinal);
+		if (markerIndex < 0) {
+			return location;
+		}
+		location.Offset = markerIndex + marker.Length;
+		while (location.Offset + location.Length < image.Length && char.IsDigit (image [location.Offset + location.Length])) {
+			location.Length++;
+		}
+		int.TryParse (image.Substring (location.Offset, location.Length), out location.Number);
+		return location;
+	}
 }

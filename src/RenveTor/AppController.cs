@@ -244,6 +244,9 @@ namespace RenveTor {
                             numBootRetries = 0;
                         } catch {
                             //Need to exit thread!
+                            // An abort skips the lines after the call, but the engine has stopped all the same
+                            RenveTorProcess.Reset();
+                            ResetModels();
                         }
                     }
                 }

@@ -1,11 +1,8 @@
 using UnityEngine;
-using BDFramework;
-using Loca;
 using UnityEngine.UI;
 using uGUIPanelManager;
 using RenveTor;
 using UnityEngine.SceneManagement;
-using BDFramework.Components;
 
 namespace RenveTor
 {
@@ -180,15 +177,15 @@ namespace RenveTor
                 startBindings.AxonLogo.SetActive(false);
                 if (AppController.UpdatingFirmware)
                 {
-                    startBindings.textDeviceName.text = Loca.Loca.Translate("BD__start.updatingFirmware").ToUpper();
+                    startBindings.textDeviceName.text = Loca.Translate("BD__start.updatingFirmware").ToUpper();
                 }
                 else if (AppController.ForcedUpdatingFirmware)
                 {
-                    startBindings.textDeviceName.text = Loca.Loca.Translate("BD__start.forcedUpdatingFirmware").ToUpper();
+                    startBindings.textDeviceName.text = Loca.Translate("BD__start.forcedUpdatingFirmware").ToUpper();
                 }
                 else if (AppController.ResettingDevice)
                 {
-                    startBindings.textDeviceName.text = Loca.Loca.Translate("BD__start.resettingDevice").ToUpper();
+                    startBindings.textDeviceName.text = Loca.Translate("BD__start.resettingDevice").ToUpper();
                     if (!AppController.IsDelayedMethodRunning)
                     {
                         AppController.instance.StartCoroutineResetModelDelayedAfterReset(2);
@@ -197,7 +194,7 @@ namespace RenveTor
                 }
                 else if (AppController.ReceivingFailsafeValues)
                 {
-                    startBindings.textDeviceName.text = Loca.Loca.Translate("BD__start.receiveFailsafe").ToUpper();
+                    startBindings.textDeviceName.text = Loca.Translate("BD__start.receiveFailsafe").ToUpper();
                     if (!AppController.IsDelayedMethodRunning)
                     {
                         AppController.instance.StartCoroutineRestartDeviceConnectionCheckerThreadDelayed(false);
@@ -206,7 +203,7 @@ namespace RenveTor
                 }
                 else
                 {
-                    startBindings.textDeviceName.text = Loca.Loca.Translate("BD__start.connectDevice").ToUpper();
+                    startBindings.textDeviceName.text = Loca.Translate("BD__start.connectDevice").ToUpper();
                 }
 
 				if (SingletonComponentSelf<Version>.instance.NewVersion)
@@ -225,7 +222,7 @@ namespace RenveTor
         public void ShowStart()
         {
             SceneManager.LoadScene(startSceneName);
-            uGUIManager.uGUIManager.ShowPanel(startSceneName);
+            uGUIManager.ShowPanel(startSceneName);
         }
 
         private void SetLanguage()
@@ -255,7 +252,7 @@ namespace RenveTor
                 {
                     startBindings.buttonLayout.sizeDelta = new Vector2(175, 40);
                 }
-                startBindings.buttonExpert.GetComponentInChildren<Text>().text = Loca.Loca.Translate("Cortex__start.start").ToUpper();
+                startBindings.buttonExpert.GetComponentInChildren<Text>(true).text = Loca.Translate("Cortex__start.start").ToUpper();
                 startBindings.buttonSetup.gameObject.SetActive(false);
                 startBindings.buttonExpert.gameObject.SetActive(true);
             }
@@ -269,7 +266,7 @@ namespace RenveTor
                 {
                     startBindings.buttonLayout.sizeDelta = new Vector2(350, 40);
                 }
-                startBindings.buttonExpert.GetComponentInChildren<Text>().text = Loca.Loca.Translate("BD__start.expert").ToUpper();
+                startBindings.buttonExpert.GetComponentInChildren<Text>(true).text = Loca.Translate("BD__start.expert").ToUpper();
                 startBindings.buttonSetup.gameObject.SetActive(true);
                 startBindings.buttonExpert.gameObject.SetActive(true);
             }
@@ -285,7 +282,7 @@ namespace RenveTor
 
 		protected void ShowUpdateSoftware()
 		{
-			startBindings.textDeviceName.text = Loca.Loca.Translate("BD__start.newSoftwareVersionRequired").ToUpper();
+			startBindings.textDeviceName.text = Loca.Translate("BD__start.newSoftwareVersionRequired").ToUpper();
             startBindings.CortexLogo.SetActive(false);
             startBindings.AxonLogo.SetActive(false);
             startBindings.buttonSetup.gameObject.SetActive(false);
@@ -334,7 +331,7 @@ namespace RenveTor
 
 			if (selectedLanguageValue == LOCA_LANG.DE_DE)
 			{
-				Loca.Loca.instance.SetLanguage("de-DE");
+				Loca.instance.SetLanguage("de-DE");
 				if (AppController.instance.CortexModel != null)
 				{
 					AppController.instance.CortexModel.SelectedLanguage = selectedLanguageValue;
@@ -346,7 +343,7 @@ namespace RenveTor
 			}
 			else
 			{
-				Loca.Loca.instance.SetLanguage("en-US");
+				Loca.instance.SetLanguage("en-US");
 				if (AppController.instance.CortexModel != null)
 				{
 					AppController.instance.CortexModel.SelectedLanguage = selectedLanguageValue;
@@ -391,7 +388,7 @@ namespace RenveTor
 				startBindings.imageBorderEN.gameObject.SetActive(true);
 			}
 
-			Loca.Loca.instance.TranslateAllExistingLabelsInScene();
+			Loca.instance.TranslateAllExistingLabelsInScene();
 		}
 
 		#endregion //DE EN specific
@@ -414,14 +411,14 @@ namespace RenveTor
 			}
 
 			// reopen setupassistent panel
-			uGUIManager.uGUIManager.ShowPanel("SetupAssi");
+			uGUIManager.ShowPanel("SetupAssi");
 
 			// wait till setup assistent panel is open
-			uGUIManagedPanel mp = uGUIManager.uGUIManager.instance.FindPanelInst("SetupAssi");
-			while (mp == null || mp.panelState != uGUIPanelManager.PanelState.eVisible)
+			uGUIManagedPanel mp = uGUIManager.instance.FindPanelInst("SetupAssi");
+			while (mp == null || mp.panelState != uGUIPanel.UGUI_PANELSTATE.SHOWN)
 			{
 				yield return null;
-				mp = uGUIManager.uGUIManager.instance.FindPanelInst("SetupAssi");
+				mp = uGUIManager.instance.FindPanelInst("SetupAssi");
 			}
 		}
 
@@ -435,21 +432,21 @@ namespace RenveTor
 		    {
 			    SetupAssiController.ResumeFromStep = AppController.instance.AxonModel.SetupWizardStep-1;
             }
-            uGUIManager.uGUIManager.ShowPanel("SetupAssi");
+            uGUIManager.ShowPanel("SetupAssi");
         }
 
 		public virtual void OnClickExpert()
 		{
             if (AppController.instance.UseCortex)
 			{
-                uGUIManager.uGUIManager.ShowPanel("CortexMain");
-                uGUIManager.uGUIManager.ShowPanel("CortexDashboard",true);
+                uGUIManager.ShowPanel("CortexMain");
+                uGUIManager.ShowPanel("CortexDashboard",true);
             }
             else
 			{
 				
-                uGUIManager.uGUIManager.ShowPanel("Main");
-                uGUIManager.uGUIManager.ShowPanel("Dashboard", true);
+                uGUIManager.ShowPanel("Main");
+                uGUIManager.ShowPanel("Dashboard", true);
             }
 		}
 

@@ -10,7 +10,6 @@
  */
 using System;
 
-using Loca;
 
 using uGUIPanelManager;
 
@@ -140,7 +139,7 @@ namespace RenveTor
 
         private bool IsBluetoothLECapable()
         {
-            return SingletonComponent<AppController>.instance.IsBluetoothLeCapable = false;
+            return SingletonComponent<AppController>.instance.IsBluetoothLeCapable;
         }
 
         /// <summary>

@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using Player;
+using RenveTor;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the program as the Player does, with one simulated device (the BD32 stand-in, set
+/// through its environment variables), in a fresh data folder; ends it as quitting the player does.
+/// </summary>
+public abstract class ProgramTest : IDisposable
+{
+    protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "renvetor-test-" + Guid.NewGuid().ToString("N"));
+
+    protected void Start(string deviceType = "30", string firmware = null, string minimalSoftware = null, bool stuck = false, bool noDevice = false, bool mobile = false)
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataFolder);
+        Environment.SetEnvironmentVariable("BD32_DEVICE_TYPE", deviceType);
+        Environment.SetEnvironmentVariable("BD32_FIRMWARE", firmware);
+        Environment.SetEnvironmentVariable("BD32_MIN_SOFTWARE", minimalSoftware);
+        Environment.SetEnvironmentVariable("BD32_STUCK", stuck ? "1" : null);
+        Environment.SetEnvironmentVariable("BD32_NO_DEVICE", noDevice ? "1" : null);
+        // A new process: the program's static state as it starts.
+        AppController.DeviceConnectionCheckActive = true;
+        AppController.UpdatingFirmware = AppController.ForcedUpdatingFirmware = AppController.ResettingDevice = false;
+        AppController.ReceivingFailsafeValues = AppController.IsDelayedMethodRunning = AppController.IsConnecting = false;
+        AppController.forceMobileDisconnect = false;
+        SetupAssiController.ResumeFromStep = 0;
+        RenveTorProcess.Reset();
+        Host.Reset();
+        PlayerHost.Boot(mobile);
+    }
+
+    /// <summary>Starts with a device and waits until the start screen shows it connected.</summary>
+    protected void StartConnected(string deviceType = "30", bool mobile = false)
+    {
+        Start(deviceType, mobile: mobile);
+        Assert.True(Until(() => RenveTorProcess.IsDeviceConnected && (deviceType == "30" ? App.AxonModel != null : App.CortexModel != null)), "device connects");
+        Host.RunFor(0.2f);
+    }
+
+    protected static AppController App => SingletonComponent<AppController>.instance;
+
+    protected static bool Until(Func<bool> condition, float seconds = 20) => Host.RunUntil(condition, seconds);
+
+    /// <summary>One line of the user's typed input.</summary>
+    protected static string Do(string line)
+    {
+        string result = PlayerHost.Execute(line);
+        Host.Frame();
+        return result;
+    }
+
+    protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+
+    public void Dispose()
+    {
+        Host.Quit();
+        for (int i = 0; i < 300 && RenveTorProcess.IsRunning; i++)
+            System.Threading.Thread.Sleep(10);
+        Host.Reset();
+        try { Directory.Delete(DataFolder, true); } catch (IOException) { }
+    }
+}
