@@ -273,7 +273,8 @@ namespace UnityEngine
 
         internal static void DestroyAll()
         {
-            foreach (var go in objects.Where(g => g.transform.m_Parent == null).ToArray())
+            // The loaded scenes go first, then the objects kept across loads, as when Unity quits.
+            foreach (var go in objects.Where(g => g.transform.m_Parent == null).OrderBy(g => g.keep).ToArray())
                 DestroyNow(go);
             doomed.Clear();
             routines.Clear();
