@@ -273,6 +273,11 @@ int BD32_PROCESS(int port, bd32_t *d) {
     }
 
     pthread_mutex_lock(&lock);
+    /* the turn that STOP ends still takes what the program gave just before it (as on quitting),
+       unless the program has cleared the struct */
+    if (d->engine_status == CS_READY) {
+        step(d, handed);
+    }
     running = 0;
     pthread_mutex_unlock(&lock);
     return 0;
