@@ -148,7 +148,9 @@ namespace Player
                 Part("SetupAssistantText__header.receiver", "1_TxRx",
                     Step("txrx.reset", "", "", wizard.ResetDeviceConfirmationPopup),
                     Step("txrx.inputSignal", "DropdownInputSignal", "", wizard.OpenInputSignalDropdown),
-                    Step("txrx.dualRx", "panelDualRx,dualRxOn,dualRxOff", "DropdownInputSignal", wizard.SkipIfPWM)),
+                    Step("txrx.dualRx", "panelDualRx,dualRxOn,dualRxOff", "DropdownInputSignal", wizard.SkipIfPWM),
+                    // a skipped step is followed by one of its own scene: SetStep ends the skipped one after the skip
+                    Step("txrx.channels", "panelChannelAssigment", "", null)),
                 Part("SetupAssistantText__header.swash", "2_Swash",
                     Step("swash.type", "swashType,imageSwash", "", null),
                     Step("swash.servos", "panelServo1,panelServo2,panelServo3,panelServo4", "swashType", null)),
