@@ -335,18 +335,32 @@ public class AxonScreenTests : ScreenTest
     }
 
     [Fact] // job 19
-    public void SaveWritesTheSettingsLoadReadsThemAndAnUnwritablePathSaysNoPermission()
+    public void SaveWritesTheSettingsLoadMergesThemAndTheChecksOpenPopups()
     {
         OpenExpert();
         var nav = Find<NavController>();
         Model.GovernorDelay = 9;
+        Model.FlightStyle = AxonModel.AxonFlightStyle.Sport;
         string file = Path.Combine(DataFolder, "config.xml");
         nav.Save(file);
-        var loaded = nav.Load(file);
-        Assert.Equal(9, loaded.GovernorDelay);
-        Assert.Equal(Model.DeviceSerialNumber + Model.FlightStyle + 5, loaded.DeviceSerialNumber + loaded.FlightStyle + loaded.FlashVersion);
+        Model.GovernorDelay = 3;
+        Open("Governor");
+        AnswerFileDialog(file);
+        Do("Navi OnLoadButtonClick");
+        Assert.Equal(9, Model.GovernorDelay);
+        Assert.True(Shown("Dashboard") && Shown("Navi") && !Shown("Governor"));
+        Assert.Equal((int)AxonModel.AxonFlightStyle.Sport, PlayerPrefs.GetInt(PlayerPrefsConstants.FLIGHTSTYLE));
         Assert.False(Shown("InformationPopup"));
 
+        File.WriteAllText(file, File.ReadAllText(file).Replace("<FlashVersion>5<", "<FlashVersion>6<"));
+        Model.GovernorDelay = 3;
+        AnswerFileDialog(file);
+        Do("Navi OnLoadButtonClick");
+        Assert.Equal(3, Model.GovernorDelay);
+        Assert.True(Shown("InformationPopup"));
+        Assert.Equal("THE DATA IN THIS FILE IS TOO OLD TO BE LOADED.", Do("infoText ?"));
+
+        Do("InformationPopup OnOkClick");
         nav.Save(Path.Combine(DataFolder, "missing", "config.xml"));
         Host.Frame();
         Assert.True(Shown("InformationPopup"));

@@ -54,6 +54,19 @@ public abstract class ProgramTest : IDisposable
         return result;
     }
 
+    /// <summary>
+    /// Answers the next file dialog as a user would: waits for its window under Xvfb, types the
+    /// path and presses Return (xdotool).
+    /// </summary>
+    protected static void AnswerFileDialog(string path)
+    {
+        new System.Threading.Thread(() =>
+        {
+            foreach (string args in new[] { "search --sync --onlyvisible --name .", "sleep 1 type --delay 5 \"" + path + "\"", "key Return" })
+                System.Diagnostics.Process.Start("xdotool", args).WaitForExit();
+        }) { IsBackground = true }.Start();
+    }
+
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
     public void Dispose()
