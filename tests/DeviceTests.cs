@@ -1,0 +1,172 @@
+using RenveTor;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The start screen and the device: connecting, firmware, reset, device commands (jobs 1-5, 7, 8, 12, 25).</summary>
+public class DeviceTests : ProgramTest
+{
+    static StartBindings StartScreen => Find<StartBindings>();
+
+    static string Status => SingletonComponent<StartBindings>.instance.textDeviceName.text;
+
+    static NativeMethods.csdata_t Device => RenveTorProcess.BD32_ARRAY.csdata;
+
+    // A device of its own (a firmware no other test uses), so its settings start at the defaults.
+    void Connect(string deviceType, string firmware)
+    {
+        Start(deviceType, firmware);
+        Assert.True(Until(() => RenveTorProcess.IsDeviceConnected && (deviceType == "30" ? App.AxonModel != null : App.CortexModel != null)), "device connects");
+        Host.RunFor(0.2f);
+    }
+
+    [Fact]
+    public void WithoutADeviceTheStartScreenAsksForOne()
+    {
+        Start(noDevice: true);
+        Assert.True(Until(() => Status == "CONNECT DEVICE"));
+        Host.RunFor(0.5f);
+        Assert.Equal("CONNECT DEVICE", Status);
+        Assert.False(StartScreen.buttonSetup.gameObject.activeSelf || StartScreen.buttonExpert.gameObject.activeSelf);
+        Assert.False(StartScreen.AxonLogo.activeSelf || StartScreen.CortexLogo.activeSelf);
+        // the first start fills the desktop less a margin; the size the user gives the window is the next start's
+        Assert.Equal(1820, Screen.width);
+        Screen.SetResolution(1000, 700, false);
+        Host.Frame();
+        Host.Quit();
+        Assert.True(Until(() => !RenveTorProcess.IsRunning));
+        Start(noDevice: true);
+        Host.Frame();
+        Assert.Equal(1000, Screen.width);
+        Assert.Equal(700, Screen.height);
+    }
+
+    [Fact]
+    public void AnAxonConnects()
+    {
+        StartConnected();
+        Assert.True(Until(() => StartScreen.buttonExpert.gameObject.activeSelf));
+        Assert.Equal("EXPERT", Do("buttonExpert ?"));
+        Assert.True(StartScreen.AxonLogo.activeSelf);
+        Assert.False(StartScreen.CortexLogo.activeSelf);
+        Assert.True(StartScreen.buttonSetup.gameObject.activeSelf);
+        Assert.Equal("2100", App.AxonModel.FirmwareVersion);
+        Assert.Null(App.CortexModel);
+    }
+
+    [Fact]
+    public void ACortexConnects()
+    {
+        StartConnected("40");
+        Assert.True(Until(() => StartScreen.buttonExpert.gameObject.activeSelf));
+        Assert.Equal("START", Do("buttonExpert ?"));
+        Assert.True(StartScreen.CortexLogo.activeSelf);
+        Assert.False(StartScreen.AxonLogo.activeSelf);
+        Assert.False(StartScreen.buttonSetup.gameObject.activeSelf);
+        Assert.Equal("2100", App.CortexModel.FirmwareVersion);
+        Assert.Null(App.AxonModel);
+    }
+
+    [Fact]
+    public void OldFirmwareGetsTheDefaultImage()
+    {
+        Start(firmware: "1500");
+        Assert.True(Until(() => Status == "UPDATING FIRMWARE"));
+        Assert.True(Until(() => !AppController.UpdatingFirmware));
+        // the program flashes and stops; started again, it finds the image's firmware
+        Dispose();
+        Start(firmware: "1500");
+        Assert.True(Until(() => App.AxonModel != null));
+        Assert.Equal("2100", App.AxonModel.FirmwareVersion);
+    }
+
+    [Fact]
+    public void AStuckDeviceIsFlashedAndConnects()
+    {
+        // Old firmware alone is flashed without a reconnect (above), so connecting shows the stuck path. The
+        // stand-in flashes at once, so here the reconnect races the UPDATING FIRMWARE text the test above sees.
+        Start("40", "1900", stuck: true);
+        Assert.True(Until(() => App.CortexModel != null && StartScreen.buttonExpert.gameObject.activeSelf));
+        Assert.Equal("2100", App.CortexModel.FirmwareVersion);
+    }
+
+    [Fact]
+    public void ADeviceAskingForANewerProgramShowsNoButtons()
+    {
+        Start(minimalSoftware: "102");
+        Assert.True(Until(() => Status == "NEW SOFTWARE VERSION REQUIRED"));
+        Host.RunFor(0.5f);
+        Assert.Equal("NEW SOFTWARE VERSION REQUIRED", Status);
+        Assert.False(StartScreen.buttonSetup.gameObject.activeSelf || StartScreen.buttonExpert.gameObject.activeSelf);
+        Assert.False(StartScreen.AxonLogo.activeSelf);
+        // a Cortex's own model says so too
+        Dispose();
+        Start("40", minimalSoftware: "102");
+        Assert.True(Until(() => App.CortexModel != null && Status == "NEW SOFTWARE VERSION REQUIRED"));
+        Host.RunFor(0.5f);
+        Assert.False(StartScreen.buttonExpert.gameObject.activeSelf || StartScreen.CortexLogo.activeSelf);
+    }
+
+    [Fact]
+    public void AChangedSettingIsKeptByTheDevice()
+    {
+        Connect("30", "2105");
+        App.AxonModel.GovernorDelay = 42;
+        Assert.True(Until(() => RenveTorProcess.BD32_ARRAY.settings.governor_delay == 42));
+        Host.RunFor(0.2f);
+        Dispose();
+        Connect("30", "2105");
+        Assert.Equal(42, App.AxonModel.GovernorDelay);
+    }
+
+    [Fact]
+    public void ResetBringsTheDeviceBackToItsDefaults()
+    {
+        Connect("30", "2104");
+        App.AxonModel.GovernorDelay = 42;
+        Do("Start OnClickExpert");
+        Do("Navi OnResetClick");
+        Assert.True(App.IsPanelShown("ResetConfirmation"));
+        Do("buttonNo OnPointerClick");
+        Assert.False(App.IsPanelShown("ResetConfirmation"));
+        Assert.True(RenveTorProcess.IsDeviceConnected);
+        Assert.Equal(42, RenveTorProcess.BD32_ARRAY.settings.governor_delay);
+        Do("Navi OnResetClick");
+        Do("buttonYes OnPointerClick");
+        Assert.True(Until(() => Status == "RESETTING DEVICE"));
+        Assert.True(Until(() => !AppController.ResettingDevice && App.AxonModel != null && StartScreen.buttonExpert.gameObject.activeSelf));
+        Assert.Equal(5, App.AxonModel.GovernorDelay);
+    }
+
+    [Fact]
+    public void AxonCommandsReachTheDevice()
+    {
+        Connect("30", "2106");
+        Do("Start OnClickExpert");
+        Do("buttonDiagnosis OnPointerClick");
+        Assert.True(Until(() => Device.setup_state == 2));
+        Do("buttonTxRx OnPointerClick");
+        Assert.True(Until(() => Device.setup_state == 0));
+        Do("TxRx OnClickButtonBindSpektrumSatDSM2");
+        Assert.True(Until(() => Device.bind_state == 1));
+        Do("TxRx OnClickButtonBindSpektrumSatDSMX");
+        Assert.True(Until(() => Device.bind_state == 2));
+        Do("TxRx OnClickButtonGetFailsafeValues");
+        Assert.True(Until(() => Status == "RECEIVE FAILSAFE VALUES"));
+        Assert.True(Until(() => !AppController.ReceivingFailsafeValues && App.AxonModel != null && RenveTorProcess.IsDeviceConnected));
+        Assert.Equal(1, Device.failsafe_state);
+        Assert.NotEqual(127, App.AxonModel.FailSafeThrottleValue);
+    }
+
+    [Fact]
+    public void CortexDiagnosisCommandsReachTheDevice()
+    {
+        Connect("40", "2106");
+        Do("Start OnClickExpert");
+        Do("buttonDiagnosis OnPointerClick");
+        Assert.True(Until(() => Device.setup_state == 2));
+        Do("CortexDiagnosis OnClickButtonGetFailsafeValues");
+        Assert.True(Until(() => Status == "RECEIVE FAILSAFE VALUES"));
+        Assert.True(Until(() => !AppController.ReceivingFailsafeValues && App.CortexModel != null && RenveTorProcess.IsDeviceConnected));
+        Assert.Equal(1, Device.failsafe_state);
+    }
+}
