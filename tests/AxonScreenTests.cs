@@ -345,8 +345,7 @@ public class AxonScreenTests : ScreenTest
         nav.Save(file);
         Model.GovernorDelay = 3;
         Open("Governor");
-        AnswerFileDialog(file);
-        Do("Navi OnLoadButtonClick");
+        AnswerFileDialog(file, "Navi OnLoadButtonClick");
         Assert.Equal(9, Model.GovernorDelay);
         Assert.True(Shown("Dashboard") && Shown("Navi") && !Shown("Governor"));
         Assert.Equal((int)AxonModel.AxonFlightStyle.Sport, PlayerPrefs.GetInt(PlayerPrefsConstants.FLIGHTSTYLE));
@@ -354,8 +353,7 @@ public class AxonScreenTests : ScreenTest
 
         File.WriteAllText(file, File.ReadAllText(file).Replace("<FlashVersion>5<", "<FlashVersion>6<"));
         Model.GovernorDelay = 3;
-        AnswerFileDialog(file);
-        Do("Navi OnLoadButtonClick");
+        AnswerFileDialog(file, "Navi OnLoadButtonClick");
         Assert.Equal(3, Model.GovernorDelay);
         Assert.True(Shown("InformationPopup"));
         Assert.Equal("THE DATA IN THIS FILE IS TOO OLD TO BE LOADED.", Do("infoText ?"));

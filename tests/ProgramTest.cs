@@ -55,16 +55,22 @@ public abstract class ProgramTest : IDisposable
     }
 
     /// <summary>
-    /// Answers the next file dialog as a user would: waits for its window under Xvfb, types the
-    /// path and presses Return (xdotool).
+    /// Types a line whose handler opens a file dialog, and answers the dialog as a user would:
+    /// waits for its window under Xvfb, types the path and presses Return (xdotool). The line runs
+    /// on a thread of its own, as in a new process: an earlier test's quit
+    /// (OpenFileDialog.OnApplicationQuit) has ended WinForms' message loop on the test thread.
     /// </summary>
-    protected static void AnswerFileDialog(string path)
+    protected static void AnswerFileDialog(string path, string line)
     {
         new System.Threading.Thread(() =>
         {
-            foreach (string args in new[] { "search --sync --onlyvisible --name .", "sleep 1 type --delay 5 \"" + path + "\"", "key Return" })
+            foreach (string args in new[] { "search --sync --onlyvisible --name ^Open$", "sleep 1 type --delay 5 \"" + path + "\"", "key Return" })
                 System.Diagnostics.Process.Start("xdotool", args).WaitForExit();
         }) { IsBackground = true }.Start();
+        var dialogThread = new System.Threading.Thread(() => PlayerHost.Execute(line));
+        dialogThread.Start();
+        dialogThread.Join();
+        Host.Frame();
     }
 
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
