@@ -34,7 +34,7 @@ namespace Player
 
             Add(groups, "Navi", Nav, T(typeof(MenuBindings), typeof(NavController)),
                 "buttonSave:OnSaveButtonClick buttonLoad:OnLoadButtonClick buttonSetupAssi:OnSetupAssiButtonClick buttonStart:OnStartButtonClick buttonReset:OnResetClick");
-            Add(groups, "CortexNavi", Nav, T(typeof(CortexMenuBindings), typeof(CortexNavController)),
+            Add(groups, "CortexNavi", Nav, T(typeof(CortexMenuBindings), typeof(CortexNavController), typeof(OpenFileDialog), typeof(SaveFileDialog)),
                 "buttonSave:OnSaveButtonClick buttonLoad:OnLoadButtonClick buttonReset:OnResetClick buttonHome:OnHomeButtonClick");
             Add(groups, "NaviM", Nav, T(typeof(TitleBindings)));
             Add(groups, "CortexNaviM", Nav, T(typeof(TitleBindings), typeof(CortexMenuBindings)));
