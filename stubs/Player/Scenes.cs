@@ -26,7 +26,12 @@ namespace Player
         {
             var groups = new Dictionary<string, string>();
             Add(groups, "Start", Top, T(typeof(StartBindings), typeof(StartController)), Language, StartExtras);
-            Add(groups, "StartM", Top, T(typeof(StartBindings), typeof(StartControllerM)), Language + " buttonSwitch:OnClickSwitch", StartExtras);
+            Add(groups, "StartM", Top, T(typeof(StartBindings), typeof(StartControllerM)), Language + " buttonSwitch:OnClickSwitch", root =>
+            {
+                StartExtras(root);
+                // Reconnect starts hidden: it is offered once a device address is stored.
+                root.GetComponent<StartBindings>().buttonReconnect.gameObject.SetActive(false);
+            });
             Add(groups, "Main", Top, T(typeof(DeviceConnectionStatus)), null, DeviceStatus);
             Add(groups, "CortexMain", Top, T(typeof(DeviceConnectionStatus)), null, DeviceStatus);
             Add(groups, "SetupAssi", Top, T(typeof(SetupAssiController)), "buttonNext:Next buttonPrevious:Previous buttonDone:OnClickDone", WizardData);
