@@ -58,7 +58,13 @@ public abstract class ProgramTest : IDisposable
 
     public void Dispose()
     {
+        // Each file dialog's OnApplicationQuit ends the WinForms loop (Application.Exit), which leaves a
+        // quit message on this thread that would close the next run's dialog at once: taken here, as a
+        // new process would not have it.
+        int dialogs = UnityEngine.Object.FindObjectsOfType<OpenFileDialog>().Length;
         Host.Quit();
+        for (int i = 0; i < dialogs; i++)
+            System.Windows.Forms.Application.DoEvents();
         for (int i = 0; i < 300 && RenveTorProcess.IsRunning; i++)
             System.Threading.Thread.Sleep(10);
         Host.Reset();
