@@ -1,0 +1,222 @@
+using System.IO;
+using System.Linq;
+using System.Threading;
+using RenveTor;
+using UnityEngine;
+using Xunit;
+using Forms = System.Windows.Forms;
+
+public class CortexTests : ProgramTest
+{
+    // A Cortex of its own (a firmware no other test uses: a fresh device), its expert screens open.
+    void StartCortex(string firmware)
+    {
+        Start("40", firmware);
+        Assert.True(Until(() => RenveTorProcess.IsDeviceConnected && App.CortexModel != null && Find<StartBindings>().buttonExpert.gameObject.activeSelf), "Cortex connects");
+        Do("buttonExpert OnPointerClick");
+        Assert.True(Until(() => App.IsPanelShown("CortexDashboard") && App.IsPanelShown("CortexNavi")));
+    }
+
+    static NativeMethods.settings_t Device => RenveTorProcess.BD32_ARRAY.settings;
+
+    // Another receiver on the device; the program reads the model again, as on connecting.
+    void PlugReceiver(CortexModel.CortexInputSignal signal)
+    {
+        RenveTorProcess.BD32_ARRAY.settings.cortex_input_signal = (int)signal;
+        Assert.True(Until(() => RenveTorProcess.BD32_ARRAY.live.output_signal == (int)signal));
+        App.ResetModels();
+        Assert.True(Until(() => App.CortexModel != null));
+    }
+
+    [Fact]
+    public void DashboardShowsTheDeviceAndEditsItsIdAndMount()
+    {
+        StartCortex("2121");
+        Assert.True(Until(() => Do("textDeviceNumber ?") == "12345"));
+        Assert.Equal("2121", Do("textFirmwareVersion ?"));
+        Assert.Equal("1.01", Do("textSoftwareVersion ?"));
+        Assert.Equal("renveTor-BT", Do("bluetoothDeviceId ?"));
+
+        Assert.Equal("CortexHeli-12345", Do("bluetoothDeviceId = CortexHeli-1234567890"));
+        Do("CortexDashboard OnMountRotateNickX");
+        Do("CortexDashboard OnMountRotateGearY");
+        Host.RunFor(0.2f);
+        Assert.Equal("CortexHeli-12345", App.CortexModel.BluetoothDeviceId);
+        Assert.Equal(new Vector3(90, 90, 0), App.CortexModel.MountingOrientation);
+        Assert.Equal(90, Device.mount_x);
+        Assert.Equal(90, Device.mount_y);
+    }
+
+    [Fact]
+    public void ChannelAssignmentShowsChannelsAndSignalsAndBindsASatellite()
+    {
+        StartCortex("2122");
+        Do("buttonChannelAssignment OnPointerClick");
+        Assert.True(Until(() => App.IsPanelShown("CortexChannelAssignment") && Do("channelGyro ?") == "10"));
+        Assert.Equal("1", Do("channelA ?"));
+        Assert.Equal("FUTABA S-BUS", Do("inputSignal ?"));
+        Assert.Equal("FUTABA S-BUS", Do("outputSignal ?"));
+        Assert.Equal("1", Do("servoType ?"));
+        Assert.False(Find<CortexChannelAssignmentBindings>().panelServoType.gameObject.activeSelf);
+        Assert.False(Find<CortexChannelAssignmentBindings>().panelDualRx.gameObject.activeSelf);
+        Assert.Equal("True", Do("dualRxOff ?"));
+
+        Do("servoType = 3");
+        Do("dualRxOn = true");
+        Assert.True(Until(() => Device.servo_type == 3 && Device.dual_rx == 1 && RenveTorProcess.BD32_ARRAY.live.output_signal_value == 2));
+        Do("CortexChannelAssignment OnClickButtonBindSpektrumSatDSMX");
+        Assert.Equal("2x SPEKTRUM SATELLITE", Do("inputSignal ?"));
+        Assert.True(Until(() => RenveTorProcess.BD32_ARRAY.csdata.bind_state == 2));
+        Assert.Equal((int)CortexModel.CortexInputSignal.SPEKTRUM_SAT, Device.cortex_input_signal);
+
+        // single channels out (from a cable loom) get the servo type panel
+        PlugReceiver(CortexModel.CortexInputSignal.PWM_SINGLE_CHANNEL);
+        Do("buttonDashboard OnPointerClick");
+        Do("buttonChannelAssignment OnPointerClick");
+        Assert.True(Until(() => Find<CortexChannelAssignmentBindings>().panelServoType.gameObject.activeSelf));
+        Assert.Equal("2x SINGLE CHANNELS", Do("outputSignal ?"));
+        Assert.Equal("2x CABLE LOOM", Do("inputSignal ?"));
+        Assert.False(Find<CortexChannelAssignmentBindings>().panelDualRx.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ChannelSelectionActivatesStabilizedChannelsPerBankAndCopiesABank()
+    {
+        StartCortex("2123");
+        Do("buttonChannelSelection OnPointerClick");
+        Assert.True(Until(() => App.IsPanelShown("CortexChannelSelection") && Do("channelToggles0 ?") == "True"));
+        var bindings = Find<CortexChannelSelectionBindings>();
+        // the device stabilizes the channels assigned to A..F and A7: 1..7
+        for (int i = 0; i < 16; i++)
+        {
+            Assert.Equal(i < 7, bindings.channelToggles[i].interactable);
+            Assert.Equal(i < 7 ? 1f : 0.5f, bindings.channelToggles[i].GetComponentInParent<CanvasGroup>().alpha);
+            Assert.Equal(i < 7, bindings.channelGainSliders[i].transform.parent.gameObject.activeSelf);
+        }
+        Assert.Equal("On", bindings.channelToggles[3].GetComponentInChildren<UnityEngine.UI.Text>().text);
+        Assert.Equal("50", Do("channelGainSliders2 ?"));
+
+        Do("channelToggles3 = false");
+        Do("channelGainSliders2 = 70");
+        Assert.Equal("Off", bindings.channelToggles[3].GetComponentInChildren<UnityEngine.UI.Text>().text);
+        Assert.False(bindings.channelGainSliders[3].transform.parent.gameObject.activeSelf);
+        Assert.False(App.CortexModel.getBank1ChannelSelection(3));
+        Assert.Equal(70, App.CortexModel.getBank1ChannelGyroGain(2));
+        Assert.True(App.CortexModel.getBank2ChannelSelection(3));
+
+        Do("buttonBankBlue OnPointerClick");
+        Assert.Equal("60", Do("channelGainSliders2 ?"));
+        Assert.Equal("True", Do("channelToggles3 ?"));
+        Do("buttonBankYellow OnPointerClick");
+        Do("buttonCopyBank OnPointerClick");
+        Assert.False(App.CortexModel.getBank2ChannelSelection(3));
+        Assert.Equal(70, App.CortexModel.getBank2ChannelGyroGain(2));
+    }
+
+    [Fact]
+    public void AileronElevatorPitchEditsEachBankAndCopiesABank()
+    {
+        StartCortex("2124");
+        Do("buttonAileronElevatorPitch OnPointerClick");
+        Assert.True(Until(() => App.IsPanelShown("CortexAileronElevatorPitch") && Do("aileronGyroGain ?") == "50"));
+        Assert.Equal("2", Do("pitchGyroMode ?"));
+        Do("aileronGyroGain = 77");
+        Do("elevatorLockInCharacteristics = 33");
+        Do("pitchGyroMode = 1");
+        Assert.Equal(77, App.CortexModel.Bank1AileronGyroGain);
+        Assert.Equal(33, App.CortexModel.Bank1ElevatorLockInCharacteristics);
+        Assert.Equal(CortexModel.CortexGyroMode.NORMAL, App.CortexModel.Bank1RudderGyroMode);
+        Assert.Equal(60, App.CortexModel.Bank2AileronGyroGain);
+
+        Do("buttonBankBlue OnPointerClick");
+        Assert.Equal("60", Do("aileronGyroGain ?"));
+        Assert.Equal("2", Do("pitchGyroMode ?"));
+        Do("pitchStickPriority = -20");
+        Assert.Equal(-20, App.CortexModel.Bank2RudderStickPriority);
+        Assert.Equal(50, App.CortexModel.Bank1RudderStickPriority);
+        // from bank 2 the copy goes to bank 1
+        Do("buttonCopyBank OnPointerClick");
+        Assert.Equal(60, App.CortexModel.Bank1AileronGyroGain);
+        Assert.Equal(-20, App.CortexModel.Bank1RudderStickPriority);
+        Assert.Equal(CortexModel.CortexGyroMode.HEADING_LOCK, App.CortexModel.Bank1RudderGyroMode);
+    }
+
+    [Fact]
+    public void DiagnosisLocksShowsLiveValuesEditsDeadbandAndShowsFailsafeForPpm()
+    {
+        StartCortex("2125");
+        Do("buttonDiagnosis OnPointerClick");
+        Assert.True(Until(() => App.IsPanelShown("CortexDiagnosis") && RenveTorProcess.BD32_ARRAY.csdata.setup_state == 2), "servos locked");
+        var bindings = Find<CortexDiagnosisBindings>();
+        Assert.False(bindings.panelFailsafe.gameObject.activeSelf);
+        int first = bindings.diagnosisAileron.Value;
+        Assert.True(Until(() => bindings.diagnosisAileron.Value != first), "live values move");
+        Host.Frame();
+        Assert.Equal(App.CortexModel.DiagnosisAileron, bindings.diagnosisAileron.Value);
+        Assert.Equal(App.CortexModel.DiagnosisRudder, bindings.diagnosisPitch.Value);
+
+        Do("deadband = 7");
+        Assert.True(Until(() => Device.deadband == 7));
+        Assert.Equal("7", Do("deadband ?"));
+
+        Do("buttonDashboard OnPointerClick");
+        Assert.True(Until(() => RenveTorProcess.BD32_ARRAY.csdata.setup_state == 0), "unlocked on leaving");
+
+        // a PPM output gets the failsafe panel
+        PlugReceiver(CortexModel.CortexInputSignal.PPM_SUM);
+        Do("buttonDiagnosis OnPointerClick");
+        Assert.True(Until(() => bindings.panelFailsafe.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void SaveAndLoadSettingsAsXml()
+    {
+        StartCortex("2126");
+        string file = Path.Combine(DataFolder, "cortex.xml");
+        Dialogs.Answer(file);
+        Do("buttonSave OnPointerClick");
+        Assert.Contains("<Deadband>2</Deadband>", File.ReadAllText(file));
+
+        Do("bluetoothDeviceId = Changed");
+        Do("buttonChannelSelection OnPointerClick");
+        Dialogs.Answer(file);
+        Do("buttonLoad OnPointerClick");
+        Assert.Equal("renveTor-BT", App.CortexModel.BluetoothDeviceId);
+        Assert.True(App.IsPanelShown("CortexDashboard"));
+        Assert.False(App.IsPanelShown("CortexChannelSelection"));
+        Assert.True(Until(() => Do("bluetoothDeviceId ?") == "renveTor-BT"));
+
+        // a file of a newer data version is not loaded
+        File.WriteAllText(file, File.ReadAllText(file).Replace("<FlashVersion>5<", "<FlashVersion>6<").Replace("<Deadband>2<", "<Deadband>9<"));
+        Dialogs.Answer(file);
+        Do("buttonLoad OnPointerClick");
+        Assert.True(Until(() => Do("infoText ?") == "THE DATA IN THIS FILE IS TOO OLD TO BE LOADED."));
+        Assert.Equal(2, App.CortexModel.Deadband);
+        Do("buttonOk OnPointerClick");
+
+        Do("CortexNavi Save " + Path.Combine(DataFolder, "missing", "cortex.xml"));
+        Assert.True(Until(() => App.IsPanelShown("InformationPopup") && Do("infoText ?") == "NO PERMISSION TO SAVE HERE."));
+    }
+}
+
+/// <summary>The user's answer to the next file dialog: the path typed into its file name box, then OK.</summary>
+static class Dialogs
+{
+    public static void Answer(string path)
+    {
+        new Thread(() =>
+        {
+            Forms.Form form = null;
+            for (int i = 0; i < 400 && form == null; i++)
+            {
+                Thread.Sleep(50);
+                form = Forms.Application.OpenForms.Cast<Forms.Form>().FirstOrDefault(f => f.Visible);
+            }
+            form?.BeginInvoke((System.Action)(() =>
+            {
+                form.Controls.OfType<Forms.ComboBox>().First(c => c.GetType() == typeof(Forms.ComboBox) && c.DropDownStyle == Forms.ComboBoxStyle.DropDown).Text = path;
+                form.AcceptButton.PerformClick();
+            }));
+        }) { IsBackground = true }.Start();
+    }
+}
