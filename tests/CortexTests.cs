@@ -4,7 +4,6 @@ using System.Threading;
 using RenveTor;
 using UnityEngine;
 using Xunit;
-using Forms = System.Windows.Forms;
 
 public class CortexTests : ProgramTest
 {
@@ -173,14 +172,12 @@ public class CortexTests : ProgramTest
     {
         StartCortex("2126");
         string file = Path.Combine(DataFolder, "cortex.xml");
-        Dialogs.Answer(file);
-        Do("buttonSave OnPointerClick");
+        AnswerFileDialog(file, "buttonSave OnPointerClick");
         Assert.Contains("<Deadband>2</Deadband>", File.ReadAllText(file));
 
         Do("bluetoothDeviceId = Changed");
         Do("buttonChannelSelection OnPointerClick");
-        Dialogs.Answer(file);
-        Do("buttonLoad OnPointerClick");
+        AnswerFileDialog(file, "buttonLoad OnPointerClick");
         Assert.Equal("renveTor-BT", App.CortexModel.BluetoothDeviceId);
         Assert.True(App.IsPanelShown("CortexDashboard"));
         Assert.False(App.IsPanelShown("CortexChannelSelection"));
@@ -188,8 +185,7 @@ public class CortexTests : ProgramTest
 
         // a file of a newer data version is not loaded
         File.WriteAllText(file, File.ReadAllText(file).Replace("<FlashVersion>5<", "<FlashVersion>6<").Replace("<Deadband>2<", "<Deadband>9<"));
-        Dialogs.Answer(file);
-        Do("buttonLoad OnPointerClick");
+        AnswerFileDialog(file, "buttonLoad OnPointerClick");
         Assert.True(Until(() => Do("infoText ?") == "THE DATA IN THIS FILE IS TOO OLD TO BE LOADED."));
         Assert.Equal(2, App.CortexModel.Deadband);
         Do("buttonOk OnPointerClick");
@@ -200,23 +196,3 @@ public class CortexTests : ProgramTest
 }
 
 /// <summary>The user's answer to the next file dialog: the path typed into its file name box, then OK.</summary>
-static class Dialogs
-{
-    public static void Answer(string path)
-    {
-        new Thread(() =>
-        {
-            Forms.Form form = null;
-            for (int i = 0; i < 400 && form == null; i++)
-            {
-                Thread.Sleep(50);
-                form = Forms.Application.OpenForms.Cast<Forms.Form>().FirstOrDefault(f => f.Visible);
-            }
-            form?.BeginInvoke((System.Action)(() =>
-            {
-                form.Controls.OfType<Forms.ComboBox>().First(c => c.GetType() == typeof(Forms.ComboBox) && c.DropDownStyle == Forms.ComboBoxStyle.DropDown).Text = path;
-                form.AcceptButton.PerformClick();
-            }));
-        }) { IsBackground = true }.Start();
-    }
-}

@@ -67,8 +67,7 @@ public class FirmwareTests : ProgramTest, System.IDisposable
         Host.RunFor(0.2f);
         Assert.True(PopupSays("NO NEW FIRMWARE AVAILABLE"));
 
-        Dialogs.Answer(Path.Combine(DataFolder, "server", "renveTor_V2300.img"));
-        Do("buttonManualUpdate OnPointerClick");
+        AnswerFileDialog(Path.Combine(DataFolder, "server", "renveTor_V2300.img"), "buttonManualUpdate OnPointerClick");
         Assert.False(App.IsPanelShown("FirmwareUpdatePopup"));
         Assert.True(Until(() => Do("infoText ?") == "THIS FIRMWARE DOES NOT FIT THE CONNECTED DEVICE."));
         Host.RunFor(1.5f);
@@ -78,8 +77,7 @@ public class FirmwareTests : ProgramTest, System.IDisposable
         string cortexImage = Path.Combine(DataFolder, "renveTor_CORTEXpro_V2500.img");
         File.WriteAllText(cortexImage, Image(cortexImage));
         Do("CortexDashboard OnFWUpdateClick");
-        Dialogs.Answer(cortexImage);
-        Do("buttonManualUpdate OnPointerClick");
+        AnswerFileDialog(cortexImage, "buttonManualUpdate OnPointerClick");
         Assert.True(Until(() => RenveTorProcess.IsDeviceConnected && RenveTorProcess.BD32_ARRAY.csdata.firmware_version == 2500), "flashed");
     }
 

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Forms = System.Windows.Forms;
 using Player;
 using RenveTor;
 using UnityEngine;
@@ -55,17 +57,26 @@ public abstract class ProgramTest : IDisposable
     }
 
     /// <summary>
-    /// Types a line whose handler opens a file dialog, and answers the dialog as a user would:
-    /// waits for its window under Xvfb, types the path and presses Return (xdotool). The line runs
-    /// on a thread of its own, as in a new process: an earlier test's quit
-    /// (OpenFileDialog.OnApplicationQuit) has ended WinForms' message loop on the test thread.
+    /// Types a line whose handler opens a file dialog, and answers the dialog as a user would: the
+    /// path in its file name box, then OK. The line runs on a thread of its own, as in a new
+    /// process: an earlier test's quit (OpenFileDialog.OnApplicationQuit calls Application.Exit)
+    /// has ended WinForms' message loop on the test thread.
     /// </summary>
     protected static void AnswerFileDialog(string path, string line)
     {
         new System.Threading.Thread(() =>
         {
-            foreach (string args in new[] { "search --sync --onlyvisible --name ^Open$", "sleep 1 type --delay 5 \"" + path + "\"", "key Return" })
-                System.Diagnostics.Process.Start("xdotool", args).WaitForExit();
+            Forms.Form form = null;
+            for (int i = 0; i < 400 && form == null; i++)
+            {
+                System.Threading.Thread.Sleep(50);
+                form = Forms.Application.OpenForms.Cast<Forms.Form>().FirstOrDefault(f => f.Visible);
+            }
+            form?.BeginInvoke((Action)(() =>
+            {
+                form.Controls.OfType<Forms.ComboBox>().First(c => c.GetType() == typeof(Forms.ComboBox) && c.DropDownStyle == Forms.ComboBoxStyle.DropDown).Text = path;
+                form.AcceptButton.PerformClick();
+            }));
         }) { IsBackground = true }.Start();
         var dialogThread = new System.Threading.Thread(() => PlayerHost.Execute(line));
         dialogThread.Start();
@@ -77,13 +88,7 @@ public abstract class ProgramTest : IDisposable
 
     public void Dispose()
     {
-        // Each file dialog's OnApplicationQuit ends the WinForms loop (Application.Exit), which leaves a
-        // quit message on this thread that would close the next run's dialog at once: taken here, as a
-        // new process would not have it.
-        int dialogs = UnityEngine.Object.FindObjectsOfType<OpenFileDialog>().Length;
         Host.Quit();
-        for (int i = 0; i < dialogs; i++)
-            System.Windows.Forms.Application.DoEvents();
         for (int i = 0; i < 300 && RenveTorProcess.IsRunning; i++)
             System.Threading.Thread.Sleep(10);
         Host.Reset();
