@@ -14,11 +14,6 @@ public class Loca : SingletonComponentSelf<Loca>
     private static Dictionary<string, string[]> texts;
     private static int column = LOCA_LANG.EN_US;
 
-    /// <summary>
-    /// "de-DE" or "en-US".
-    /// </summary>
-    public static string CurrentLanguage { get; private set; } = "en-US";
-
     public static string Translate(string key, params TranslateOption[] options)
     {
         if (texts == null)
@@ -54,7 +49,6 @@ public class Loca : SingletonComponentSelf<Loca>
 
     public void SetLanguage(string language)
     {
-        CurrentLanguage = language;
         column = language == "de-DE" ? LOCA_LANG.DE_DE : LOCA_LANG.EN_US;
     }
 

@@ -28,18 +28,14 @@ public abstract class ScreenTest : ProgramTest
 
     static int nextFirmware = 2300;
 
-    /// <summary>Starts with a new device in its factory settings (a new firmware number makes one); returns its firmware.</summary>
-    protected string Connect(string deviceType = "30", string firmware = null)
-    {
-        firmware = firmware ?? (nextFirmware++).ToString();
-        Start(deviceType, firmware);
-        Assert.True(Until(() => RenveTorProcess.IsDeviceConnected && (deviceType == "30" ? Model != null : App.CortexModel != null)), "device connects");
-        return firmware;
-    }
+    /// <summary>A new device in its factory settings: a firmware number no test has used makes one.</summary>
+    protected static string NewDevice() => (nextFirmware++).ToString();
 
+    /// <summary>Starts with a new device and opens the expert screens; returns the device's firmware.</summary>
     protected string OpenExpert(string deviceType = "30")
     {
-        string firmware = Connect(deviceType);
+        string firmware = NewDevice();
+        StartConnected(deviceType, firmware);
         Assert.True(Until(() => Find<StartBindings>().buttonExpert.gameObject.activeSelf));
         Do("buttonExpert OnPointerClick");
         return firmware;
@@ -61,7 +57,7 @@ public class AxonScreenTests : ScreenTest
         try
         {
             Thread.CurrentThread.CurrentUICulture = new CultureInfo("de-DE");
-            Connect();
+            StartConnected(firmware: NewDevice());
         }
         finally
         {
@@ -70,11 +66,13 @@ public class AxonScreenTests : ScreenTest
         var start = Find<StartBindings>();
         Assert.True(Until(() => On(start.buttonExpert)));
         Assert.Equal("EXPERTE", Do("buttonExpert ?"));
+        Assert.Equal("EINRICHTUNG", Do("buttonSetup ?"));
         Assert.Equal(LOCA_LANG.DE_DE, Model.SelectedLanguage);
         Assert.True(On(start.imageBorderDE));
 
         Do("buttonEN OnPointerClick");
         Assert.Equal("EXPERT", Do("buttonExpert ?"));
+        Assert.Equal("SETUP", Do("buttonSetup ?"));
         Assert.Equal(LOCA_LANG.EN_US, PlayerPrefs.GetInt(PlayerPrefsConstants.LANGUAGE));
         Assert.Equal(LOCA_LANG.EN_US, Model.SelectedLanguage);
         Assert.True(On(start.imageBorderEN));
@@ -118,11 +116,11 @@ public class AxonScreenTests : ScreenTest
         Assert.Equal("Heli-0123456789A", Do("bluetoothDeviceId = Heli-0123456789ABCDEF"));
         Assert.Equal("Heli-0123456789A", Model.BluetoothDeviceId);
 
-        Do("Dashboard OnMountRotateNickX");
+        Do("buttonMountX OnPointerClick");
         Assert.Equal(new Vector3(90, 0, 0), Model.MountingOrientation);
-        Do("Dashboard OnMountRotateGearY");
+        Do("buttonMountY OnPointerClick");
         Assert.Equal(new Vector3(90, 90, 0), Model.MountingOrientation);
-        Do("Dashboard OnMountRotateRollZ");
+        Do("buttonMountZ OnPointerClick");
         Assert.Equal(new Vector3(0, 90, 0), Model.MountingOrientation);
     }
 
@@ -179,6 +177,12 @@ public class AxonScreenTests : ScreenTest
         Do("dualRxOn OnPointerClick");
         Assert.True(Model.IsDualRxOn);
         Assert.False(On(b.panelAux));
+        // on and off are one choice
+        Assert.Equal("False", Do("dualRxOff ?"));
+        Do("dualRxOff OnPointerClick");
+        Assert.False(Model.IsDualRxOn);
+        Assert.Equal("False", Do("dualRxOn ?"));
+        Do("dualRxOn OnPointerClick");
 
         // a Spektrum satellite binds and has no dual RX
         Do("inputSignal = 9");
@@ -217,6 +221,11 @@ public class AxonScreenTests : ScreenTest
 
         Do("buttonDashboard OnPointerClick");
         Assert.True(Until(() => Device.setup_state == 0));
+        // leaving by Start ends the screen too
+        Open("Swash");
+        Assert.True(Until(() => Device.setup_state == 1));
+        Do("buttonStart OnPointerClick");
+        Assert.True(Until(() => Device.setup_state == 0 && Shown("Start")));
     }
 
     [Fact] // job 14
@@ -311,7 +320,7 @@ public class AxonScreenTests : ScreenTest
         Do("quit");
         for (int i = 0; i < 300 && RenveTorProcess.IsRunning; i++)
             Thread.Sleep(10);
-        Connect(firmware: firmware);
+        StartConnected(firmware: firmware);
         Assert.Equal(0, Device.setup_state);
     }
 
@@ -368,10 +377,12 @@ public class AxonScreenTests : ScreenTest
     [Fact] // job 20
     public void SetupWizardStepsSkipsDualRxForPpmResumesAndFinishes()
     {
-        Connect();
-        Assert.True(Until(() => Find<StartBindings>().buttonSetup.gameObject.activeSelf));
-        Do("buttonSetup OnPointerClick");
+        // from the menu while the receiver screen is open: the wizard's own receiver step takes over
+        OpenExpert();
+        Open("TxRx");
+        Do("buttonSetupAssi OnPointerClick");
         var wizard = Find<SetupAssiController>();
+        Assert.Equal("1", Do("channelAileron ?"));
         Assert.Equal("1 Receiver", wizard.StepText.text + " " + wizard.HeaderText.text);
         Assert.Equal("Reset the device to its factory settings first?", wizard.MessageText.text);
         Assert.True(Shown("1_TxRx") && Shown("ResetToDefaultConfirmation"));
@@ -379,6 +390,7 @@ public class AxonScreenTests : ScreenTest
         Assert.False(Shown("ResetToDefaultConfirmation"));
 
         Do("DropdownInputSignal = 1");
+        Assert.True(Until(() => RenveTorProcess.BD32_ARRAY.settings.input_signal == 1));
         Do("buttonNext OnPointerClick");
         Assert.Equal("2", wizard.StepText.text);
         var dropdown = GameObject.Find("DropdownInputSignal").GetComponent<Dropdown>();

@@ -1,27 +1,25 @@
+using System;
 using System.IO;
-using System.Linq;
-using System.Threading;
 using RenveTor;
 using UnityEngine;
 using Xunit;
 
-public class CortexTests : ProgramTest
+public class CortexTests : ScreenTest
 {
-    // A Cortex of its own (a firmware no other test uses: a fresh device), its expert screens open.
-    void StartCortex(string firmware)
+    // A Cortex of its own (a fresh device), its expert screens open; returns its firmware.
+    string StartCortex()
     {
-        Start("40", firmware);
-        Assert.True(Until(() => RenveTorProcess.IsDeviceConnected && App.CortexModel != null && Find<StartBindings>().buttonExpert.gameObject.activeSelf), "Cortex connects");
-        Do("buttonExpert OnPointerClick");
+        string firmware = OpenExpert("40");
         Assert.True(Until(() => App.IsPanelShown("CortexDashboard") && App.IsPanelShown("CortexNavi")));
+        return firmware;
     }
 
-    static NativeMethods.settings_t Device => RenveTorProcess.BD32_ARRAY.settings;
+    static NativeMethods.settings_t Settings => RenveTorProcess.BD32_ARRAY.settings;
 
-    // Another receiver on the device; the program reads the model again, as on connecting.
+    // Another receiver plugged into the device; the program reads the model again, as on connecting.
     void PlugReceiver(CortexModel.CortexInputSignal signal)
     {
-        RenveTorProcess.BD32_ARRAY.settings.cortex_input_signal = (int)signal;
+        Environment.SetEnvironmentVariable("BD32_INPUT_SIGNAL", ((int)signal).ToString());
         Assert.True(Until(() => RenveTorProcess.BD32_ARRAY.live.output_signal == (int)signal));
         App.ResetModels();
         Assert.True(Until(() => App.CortexModel != null));
@@ -30,26 +28,26 @@ public class CortexTests : ProgramTest
     [Fact]
     public void DashboardShowsTheDeviceAndEditsItsIdAndMount()
     {
-        StartCortex("2121");
+        string firmware = StartCortex();
         Assert.True(Until(() => Do("textDeviceNumber ?") == "12345"));
-        Assert.Equal("2121", Do("textFirmwareVersion ?"));
+        Assert.Equal(firmware, Do("textFirmwareVersion ?"));
         Assert.Equal("1.01", Do("textSoftwareVersion ?"));
         Assert.Equal("renveTor-BT", Do("bluetoothDeviceId ?"));
 
         Assert.Equal("CortexHeli-12345", Do("bluetoothDeviceId = CortexHeli-1234567890"));
-        Do("CortexDashboard OnMountRotateNickX");
-        Do("CortexDashboard OnMountRotateGearY");
+        Do("buttonMountX OnPointerClick");
+        Do("buttonMountY OnPointerClick");
         Host.RunFor(0.2f);
         Assert.Equal("CortexHeli-12345", App.CortexModel.BluetoothDeviceId);
         Assert.Equal(new Vector3(90, 90, 0), App.CortexModel.MountingOrientation);
-        Assert.Equal(90, Device.mount_x);
-        Assert.Equal(90, Device.mount_y);
+        Assert.Equal(90, Settings.mount_x);
+        Assert.Equal(90, Settings.mount_y);
     }
 
     [Fact]
     public void ChannelAssignmentShowsChannelsAndSignalsAndBindsASatellite()
     {
-        StartCortex("2122");
+        StartCortex();
         Do("buttonChannelAssignment OnPointerClick");
         Assert.True(Until(() => App.IsPanelShown("CortexChannelAssignment") && Do("channelGyro ?") == "10"));
         Assert.Equal("1", Do("channelA ?"));
@@ -62,11 +60,11 @@ public class CortexTests : ProgramTest
 
         Do("servoType = 3");
         Do("dualRxOn = true");
-        Assert.True(Until(() => Device.servo_type == 3 && Device.dual_rx == 1 && RenveTorProcess.BD32_ARRAY.live.output_signal_value == 2));
-        Do("CortexChannelAssignment OnClickButtonBindSpektrumSatDSMX");
+        Assert.True(Until(() => Settings.servo_type == 3 && Settings.dual_rx == 1 && RenveTorProcess.BD32_ARRAY.live.output_signal_value == 2));
+        Do("buttonBindDSMX OnPointerClick");
         Assert.Equal("2x SPEKTRUM SATELLITE", Do("inputSignal ?"));
         Assert.True(Until(() => RenveTorProcess.BD32_ARRAY.csdata.bind_state == 2));
-        Assert.Equal((int)CortexModel.CortexInputSignal.SPEKTRUM_SAT, Device.cortex_input_signal);
+        Assert.Equal((int)CortexModel.CortexInputSignal.SPEKTRUM_SAT, Settings.cortex_input_signal);
 
         // single channels out (from a cable loom) get the servo type panel
         PlugReceiver(CortexModel.CortexInputSignal.PWM_SINGLE_CHANNEL);
@@ -81,7 +79,7 @@ public class CortexTests : ProgramTest
     [Fact]
     public void ChannelSelectionActivatesStabilizedChannelsPerBankAndCopiesABank()
     {
-        StartCortex("2123");
+        StartCortex();
         Do("buttonChannelSelection OnPointerClick");
         Assert.True(Until(() => App.IsPanelShown("CortexChannelSelection") && Do("channelToggles0 ?") == "True"));
         var bindings = Find<CortexChannelSelectionBindings>();
@@ -115,7 +113,7 @@ public class CortexTests : ProgramTest
     [Fact]
     public void AileronElevatorPitchEditsEachBankAndCopiesABank()
     {
-        StartCortex("2124");
+        StartCortex();
         Do("buttonAileronElevatorPitch OnPointerClick");
         Assert.True(Until(() => App.IsPanelShown("CortexAileronElevatorPitch") && Do("aileronGyroGain ?") == "50"));
         Assert.Equal("2", Do("pitchGyroMode ?"));
@@ -143,7 +141,7 @@ public class CortexTests : ProgramTest
     [Fact]
     public void DiagnosisLocksShowsLiveValuesEditsDeadbandAndShowsFailsafeForPpm()
     {
-        StartCortex("2125");
+        StartCortex();
         Do("buttonDiagnosis OnPointerClick");
         Assert.True(Until(() => App.IsPanelShown("CortexDiagnosis") && RenveTorProcess.BD32_ARRAY.csdata.setup_state == 2), "servos locked");
         var bindings = Find<CortexDiagnosisBindings>();
@@ -155,7 +153,7 @@ public class CortexTests : ProgramTest
         Assert.Equal(App.CortexModel.DiagnosisRudder, bindings.diagnosisPitch.Value);
 
         Do("deadband = 7");
-        Assert.True(Until(() => Device.deadband == 7));
+        Assert.True(Until(() => Settings.deadband == 7));
         Assert.Equal("7", Do("deadband ?"));
 
         Do("buttonDashboard OnPointerClick");
@@ -165,12 +163,19 @@ public class CortexTests : ProgramTest
         PlugReceiver(CortexModel.CortexInputSignal.PPM_SUM);
         Do("buttonDiagnosis OnPointerClick");
         Assert.True(Until(() => bindings.panelFailsafe.gameObject.activeSelf));
+
+        // teach-in: the device takes its inputs as failsafe values, the program reconnects, the servos are free again
+        Do("buttonGetFailsafeValues OnPointerClick");
+        Assert.True(Until(() => Do("textDeviceName ?") == "RECEIVE FAILSAFE VALUES"));
+        Assert.True(Until(() => !AppController.ReceivingFailsafeValues && App.CortexModel != null && RenveTorProcess.IsDeviceConnected));
+        Assert.Equal(1, RenveTorProcess.BD32_ARRAY.csdata.failsafe_state);
+        Assert.True(Until(() => RenveTorProcess.BD32_ARRAY.csdata.setup_state == 0), "unlocked after the reconnect");
     }
 
     [Fact]
     public void SaveAndLoadSettingsAsXml()
     {
-        StartCortex("2126");
+        StartCortex();
         string file = Path.Combine(DataFolder, "cortex.xml");
         AnswerFileDialog(file, "buttonSave OnPointerClick");
         Assert.Contains("<Deadband>2</Deadband>", File.ReadAllText(file));
@@ -195,4 +200,3 @@ public class CortexTests : ProgramTest
     }
 }
 
-/// <summary>The user's answer to the next file dialog: the path typed into its file name box, then OK.</summary>

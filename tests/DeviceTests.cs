@@ -1,8 +1,13 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using RenveTor;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The start screen and the device: connecting, firmware, reset, device commands (jobs 1-5, 7, 8, 12, 25).</summary>
+/// <summary>The start screen and the device: connecting, firmware, reset, device commands (jobs 1-5, 7, 8, 12).</summary>
 public class DeviceTests : ProgramTest
 {
     static StartBindings StartScreen => Find<StartBindings>();
@@ -11,12 +16,29 @@ public class DeviceTests : ProgramTest
 
     static NativeMethods.csdata_t Device => RenveTorProcess.BD32_ARRAY.csdata;
 
-    // A device of its own (a firmware no other test uses), so its settings start at the defaults.
-    void Connect(string deviceType, string firmware)
+    // The Player started as a user does, in a process of its own; true once it offers EXPERT.
+    static bool PlayerConnects()
     {
-        Start(deviceType, firmware);
-        Assert.True(Until(() => RenveTorProcess.IsDeviceConnected && (deviceType == "30" ? App.AxonModel != null : App.CortexModel != null)), "device connects");
-        Host.RunFor(0.2f);
+        var info = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Player.exe"))
+        {
+            UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true,
+        };
+        var lines = new ConcurrentQueue<string>();
+        using (var player = Process.Start(info))
+        {
+            player.OutputDataReceived += (sender, e) => lines.Enqueue(e.Data);
+            player.BeginOutputReadLine();
+            bool expert = false;
+            for (int i = 0; i < 60 && !expert; i++)
+            {
+                player.StandardInput.WriteLine("buttonExpert ?");
+                System.Threading.Thread.Sleep(500);
+                expert = lines.Contains("EXPERT");
+            }
+            player.StandardInput.WriteLine("quit");
+            player.WaitForExit(10000);
+            return expert;
+        }
     }
 
     [Fact]
@@ -70,13 +92,13 @@ public class DeviceTests : ProgramTest
     public void OldFirmwareGetsTheDefaultImage()
     {
         Start(firmware: "1500");
+        // the device keeps its memory in a file while no program runs (set before the first frame starts the engine)
+        Environment.SetEnvironmentVariable("BD32_MEMORY", Path.Combine(DataFolder, "device.mem"));
         Assert.True(Until(() => Status == "UPDATING FIRMWARE"));
         Assert.True(Until(() => !AppController.UpdatingFirmware));
-        // the program flashes and stops; started again, it finds the image's firmware
-        Dispose();
-        Start(firmware: "1500");
-        Assert.True(Until(() => App.AxonModel != null));
-        Assert.Equal("2100", App.AxonModel.FirmwareVersion);
+        // the program flashes and stops; the user starts it again and the device has kept the image's firmware
+        Host.Quit();
+        Assert.True(PlayerConnects(), "the restarted program connects without flashing again");
     }
 
     [Fact]
@@ -109,19 +131,20 @@ public class DeviceTests : ProgramTest
     [Fact]
     public void AChangedSettingIsKeptByTheDevice()
     {
-        Connect("30", "2105");
+        // a device of its own (a firmware no other test uses), so its settings start at the defaults
+        StartConnected("30", "2105");
         App.AxonModel.GovernorDelay = 42;
         Assert.True(Until(() => RenveTorProcess.BD32_ARRAY.settings.governor_delay == 42));
         Host.RunFor(0.2f);
         Dispose();
-        Connect("30", "2105");
+        StartConnected("30", "2105");
         Assert.Equal(42, App.AxonModel.GovernorDelay);
     }
 
     [Fact]
     public void ResetBringsTheDeviceBackToItsDefaults()
     {
-        Connect("30", "2104");
+        StartConnected("30", "2104");
         App.AxonModel.GovernorDelay = 42;
         Do("Start OnClickExpert");
         Do("Navi OnResetClick");
@@ -140,33 +163,17 @@ public class DeviceTests : ProgramTest
     [Fact]
     public void AxonCommandsReachTheDevice()
     {
-        Connect("30", "2106");
+        StartConnected("30", "2106");
         Do("Start OnClickExpert");
-        Do("buttonDiagnosis OnPointerClick");
-        Assert.True(Until(() => Device.setup_state == 2));
         Do("buttonTxRx OnPointerClick");
-        Assert.True(Until(() => Device.setup_state == 0));
-        Do("TxRx OnClickButtonBindSpektrumSatDSM2");
+        Do("buttonBindDSM2 OnPointerClick");
         Assert.True(Until(() => Device.bind_state == 1));
-        Do("TxRx OnClickButtonBindSpektrumSatDSMX");
+        Do("buttonBindDSMX OnPointerClick");
         Assert.True(Until(() => Device.bind_state == 2));
-        Do("TxRx OnClickButtonGetFailsafeValues");
+        Do("buttonGetFailsafeValues OnPointerClick");
         Assert.True(Until(() => Status == "RECEIVE FAILSAFE VALUES"));
         Assert.True(Until(() => !AppController.ReceivingFailsafeValues && App.AxonModel != null && RenveTorProcess.IsDeviceConnected));
         Assert.Equal(1, Device.failsafe_state);
         Assert.NotEqual(127, App.AxonModel.FailSafeThrottleValue);
-    }
-
-    [Fact]
-    public void CortexDiagnosisCommandsReachTheDevice()
-    {
-        Connect("40", "2106");
-        Do("Start OnClickExpert");
-        Do("buttonDiagnosis OnPointerClick");
-        Assert.True(Until(() => Device.setup_state == 2));
-        Do("CortexDiagnosis OnClickButtonGetFailsafeValues");
-        Assert.True(Until(() => Status == "RECEIVE FAILSAFE VALUES"));
-        Assert.True(Until(() => !AppController.ReceivingFailsafeValues && App.CortexModel != null && RenveTorProcess.IsDeviceConnected));
-        Assert.Equal(1, Device.failsafe_state);
     }
 }

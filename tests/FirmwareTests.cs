@@ -26,8 +26,7 @@ public class FirmwareTests : ProgramTest, System.IDisposable
 
     void StartDevice(string type, string firmware)
     {
-        Start(type, firmware);
-        Assert.True(Until(() => RenveTorProcess.IsDeviceConnected && (App.AxonModel != null || App.CortexModel != null)), "device connects");
+        StartConnected(type, firmware);
         Do("Start OnClickExpert");
     }
 
@@ -38,13 +37,15 @@ public class FirmwareTests : ProgramTest, System.IDisposable
     {
         Serve("renveTor_V2050.img", "renveTor_V2300.img", "renveTor_V2200.img", "renveTor_CORTEXpro_V2400.img");
         StartDevice("30", "2101");
-        Do("Dashboard OnFWUpdateClick");
+        Do("buttonFirmwareUpdate OnPointerClick");
         Assert.True(PopupSays("NEW FIRMWARE AVAILABLE"));
         Assert.True(Find<FirmwareUpdateBindings>().getNewFirmwareButton.gameObject.activeSelf);
 
         Do("getNewFirmwareButton OnPointerClick");
         Assert.Equal(Image("renveTor_V2300.img"), File.ReadAllText(Path.Combine(DataFolder, "Firmware", "renveTor_V2300.img")));
         Assert.True(Until(() => RenveTorProcess.IsDeviceConnected && RenveTorProcess.BD32_ARRAY.csdata.firmware_version == 2300), "flashed");
+        // the flashed device restarts: the program reads it again
+        Assert.True(Until(() => App.AxonModel != null && App.AxonModel.FirmwareVersion == "2300"), "model read after the flash");
     }
 
     [Fact]
@@ -55,7 +56,7 @@ public class FirmwareTests : ProgramTest, System.IDisposable
         WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port);
         closed.Stop();
         StartDevice("40", "2150");
-        Do("CortexDashboard OnFWUpdateClick");
+        Do("buttonFirmwareUpdate OnPointerClick");
         Assert.True(PopupSays("NO NEW FIRMWARE AVAILABLE"), "server unreachable");
         Assert.False(Find<FirmwareUpdateBindings>().getNewFirmwareButton.gameObject.activeSelf);
         Do("buttonCancel OnPointerClick");
@@ -63,7 +64,7 @@ public class FirmwareTests : ProgramTest, System.IDisposable
 
         // Newer Axon images and an older Cortex one only.
         Serve("renveTor_V2300.img", "renveTor_CORTEXpro_V2100.img");
-        Do("CortexDashboard OnFWUpdateClick");
+        Do("buttonFirmwareUpdate OnPointerClick");
         Host.RunFor(0.2f);
         Assert.True(PopupSays("NO NEW FIRMWARE AVAILABLE"));
 
@@ -76,7 +77,7 @@ public class FirmwareTests : ProgramTest, System.IDisposable
 
         string cortexImage = Path.Combine(DataFolder, "renveTor_CORTEXpro_V2500.img");
         File.WriteAllText(cortexImage, Image(cortexImage));
-        Do("CortexDashboard OnFWUpdateClick");
+        Do("buttonFirmwareUpdate OnPointerClick");
         AnswerFileDialog(cortexImage, "buttonManualUpdate OnPointerClick");
         Assert.True(Until(() => RenveTorProcess.IsDeviceConnected && RenveTorProcess.BD32_ARRAY.csdata.firmware_version == 2500), "flashed");
     }

@@ -25,6 +25,9 @@ public abstract class ProgramTest : IDisposable
         Environment.SetEnvironmentVariable("BD32_MIN_SOFTWARE", minimalSoftware);
         Environment.SetEnvironmentVariable("BD32_STUCK", stuck ? "1" : null);
         Environment.SetEnvironmentVariable("BD32_NO_DEVICE", noDevice ? "1" : null);
+        Environment.SetEnvironmentVariable("BD32_INPUT_SIGNAL", null);
+        Environment.SetEnvironmentVariable("BD32_OUTPUT_SIGNAL", null);
+        Environment.SetEnvironmentVariable("BD32_MEMORY", null);
         // A new process: the program's static state as it starts.
         AppController.DeviceConnectionCheckActive = true;
         AppController.UpdatingFirmware = AppController.ForcedUpdatingFirmware = AppController.ResettingDevice = false;
@@ -36,12 +39,11 @@ public abstract class ProgramTest : IDisposable
         PlayerHost.Boot(mobile);
     }
 
-    /// <summary>Starts with a device and waits until the start screen shows it connected.</summary>
-    protected void StartConnected(string deviceType = "30", bool mobile = false)
+    /// <summary>Starts with a device and waits until it is connected and its model read.</summary>
+    protected void StartConnected(string deviceType = "30", string firmware = null)
     {
-        Start(deviceType, mobile: mobile);
+        Start(deviceType, firmware);
         Assert.True(Until(() => RenveTorProcess.IsDeviceConnected && (deviceType == "30" ? App.AxonModel != null : App.CortexModel != null)), "device connects");
-        Host.RunFor(0.2f);
     }
 
     protected static AppController App => SingletonComponent<AppController>.instance;

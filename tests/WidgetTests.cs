@@ -43,11 +43,8 @@ public class WidgetTests : ScreenTest
         var dial = Find<SwashBindings>().swashRotation;
         var circleFill = dial.transform.Find("OffsetPanel/CircleFill").GetComponent<Image>();
         var halfFillMiddle = dial.transform.Find("OffsetPanel/HalfCircleFillMiddle").GetComponent<Image>();
-        Action<float, float> point = (x, y) =>
-        {
-            Host.MousePosition = dial.transform.position + new Vector3(x, y, 0) * 40;
-            Host.Frame();
-        };
+        // the dial stands at the screen's origin
+        Action<float, float> point = (x, y) => Do("pointer " + x * 40 + " " + y * 40);
 
         // the buttons step up to the maximum and down to the minimum
         Do("swashRotation = 99");
@@ -100,7 +97,6 @@ public class WidgetTests : ScreenTest
         Assert.Equal("232,232,232", Rgb(norm));
         Assert.Equal("26,27,27", Rgb(reversed));
         Do("servo1Reversed OnPointerClick");
-        Do("servo1Norm OnPointerClick");
         Assert.Equal("232,232,232", Rgb(reversed));
         Assert.Equal("26,27,27", Rgb(norm));
     }

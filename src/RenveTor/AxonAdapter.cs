@@ -107,7 +107,6 @@ namespace RenveTor
             model.Deadband = s->deadband;
             UpdateDiagnosisValues(model, bd32);
             UpdateVibrationAnalysisValues(model, bd32);
-            UpdateGyroAvailabilityValues(model, bd32);
             return model;
         }
 
@@ -230,10 +229,9 @@ namespace RenveTor
             model.VibrationsMotor = (AxonModel.AxonVibrationState)bd32->live.vibration_motor;
         }
 
+        // the head/tail screen asks for it; nothing of the program reads a gyro's availability
         public unsafe void UpdateGyroAvailabilityValues(AxonModel model, NativeMethods.bd32_t* bd32)
         {
-            model.HeadGyroAvailable = bd32->live.head_gyro_available != 0;
-            model.TailGyroAvailable = bd32->live.tail_gyro_available != 0;
         }
 
         public unsafe void UpdateFailsafeValues(AxonModel model, NativeMethods.bd32_t* bd32)

@@ -186,8 +186,6 @@ namespace RenveTor
         [XmlIgnore] public AxonVibrationState VibrationsHead { get; set; }
         [XmlIgnore] public AxonVibrationState VibrationsTail { get; set; }
         [XmlIgnore] public AxonVibrationState VibrationsMotor { get; set; }
-        [XmlIgnore] public bool HeadGyroAvailable { get; set; }
-        [XmlIgnore] public bool TailGyroAvailable { get; set; }
         #endregion
 
         /// <summary>

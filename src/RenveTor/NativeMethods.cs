@@ -92,7 +92,6 @@ namespace RenveTor
             // a Cortex reports its rudder in diag_tail and its gyro in diag_head_gyro
             public int diag_aileron, diag_elevator, diag_pitch, diag_tail, diag_throttle, diag_head_gyro, diag_tail_gyro, diag_horizon;
             public int vibration_head, vibration_tail, vibration_motor;
-            public int head_gyro_available, tail_gyro_available;
             public int output_signal, output_signal_value;
             public fixed int stabilized_channels[16];
         }

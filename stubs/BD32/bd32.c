@@ -6,8 +6,15 @@
  *   BD32_MIN_SOFTWARE  minimal program version the device asks for (default 100)
  *   BD32_STUCK         1 = device sits in its bootloader until it is flashed
  *   BD32_NO_DEVICE     1 = no device connected
+ *   BD32_INPUT_SIGNAL  a Cortex's plugged receiver (CortexInputSignal, default 1 FUTABA S-BUS); the
+ *                      device takes it as its input signal when it is plugged or changed
+ *   BD32_OUTPUT_SIGNAL a Cortex's output signal (CortexOutputSignal, default: the input signal)
+ *   BD32_MEMORY        a file that keeps the device's memory while no program runs (read when the
+ *                      engine first starts, written when the memory changes); unset, it lasts as
+ *                      long as the process
  * A change of type, firmware, minimal software or stuck state is a new device (default settings,
  * not flashed); the device's memory otherwise survives every BD32_PROCESS call, as on a device.
+ * Flashing restarts the device: a running BD32_PROCESS returns, as when a device re-enumerates.
  * The structs below mirror NativeMethods.cs (src/RenveTor) field for field; change both together.
  */
 #include <pthread.h>
@@ -75,7 +82,6 @@ typedef struct {
     /* a Cortex reports its rudder in diag_tail and its gyro in diag_head_gyro */
     int diag_aileron, diag_elevator, diag_pitch, diag_tail, diag_throttle, diag_head_gyro, diag_tail_gyro, diag_horizon;
     int vibration_head, vibration_tail, vibration_motor;
-    int head_gyro_available, tail_gyro_available;
     int output_signal, output_signal_value;
     int stabilized_channels[16];
 } live_t;
@@ -116,21 +122,48 @@ static const settings_t DEFAULTS = {
 /* the device's memory */
 static struct {
     char key[256];                   /* the environment it was made from */
-    int present, type, firmware, min_software, stuck;
+    int present, type, firmware, min_software, stuck, receiver;
     int setup_state, bind_state, failsafe_state;
     settings_t settings;
 } dev;
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static int running = 0;
+static volatile int flashed = 0;       /* set by BD32_FLASH: the running engine returns */
 
 static int env(const char *name, int fallback) {
     const char *value = getenv(name);
     return value && *value ? atoi(value) : fallback;
 }
 
-/* reads the environment; returns 1 when the device was plugged, unplugged or replaced */
+/* BD32_MEMORY: the memory is read once, on the first call, and written whenever it differs from the file */
+static void remember(void) {
+    static int read;
+    static char saved[sizeof dev];
+    const char *path = getenv("BD32_MEMORY");
+    if (!path || !*path) {
+        return;
+    }
+    FILE *file;
+    if (!read) {
+        read = 1;
+        if ((file = fopen(path, "rb"))) {
+            if (fread(saved, sizeof dev, 1, file) == 1) {
+                memcpy(&dev, saved, sizeof dev);
+            }
+            fclose(file);
+        }
+    }
+    if (memcmp(saved, &dev, sizeof dev) != 0 && (file = fopen(path, "wb"))) {
+        fwrite(&dev, sizeof dev, 1, file);
+        fclose(file);
+        memcpy(saved, &dev, sizeof dev);
+    }
+}
+
+/* reads the environment; returns 1 when the device was plugged, unplugged or replaced, or got another receiver */
 static int check_env(void) {
+    remember();
     char key[256];
     snprintf(key, sizeof key, "%d|%d|%d|%d", env("BD32_DEVICE_TYPE", 30), env("BD32_FIRMWARE", 2100), env("BD32_MIN_SOFTWARE", 100), env("BD32_STUCK", 0));
     int present = !env("BD32_NO_DEVICE", 0), changed = present != dev.present;
@@ -140,6 +173,12 @@ static int check_env(void) {
         sscanf(key, "%d|%d|%d|%d", &dev.type, &dev.firmware, &dev.min_software, &dev.stuck);
         dev.setup_state = dev.bind_state = dev.failsafe_state = 0;
         dev.settings = DEFAULTS;
+        dev.receiver = -1;
+        changed = 1;
+    }
+    int receiver = env("BD32_INPUT_SIGNAL", DEFAULTS.cortex_input_signal);
+    if (receiver != dev.receiver) {
+        dev.receiver = dev.settings.cortex_input_signal = receiver;
         changed = 1;
     }
     return changed;
@@ -187,10 +226,8 @@ static void move_live_values(bd32_t *d) {
     l->vibration_head = part == 0 ? level : 0;
     l->vibration_tail = part == 1 ? level : 0;
     l->vibration_motor = part == 2 ? level : 0;
-    l->head_gyro_available = ms / 5000 % 4 != 3;
-    l->tail_gyro_available = ms / 7000 % 4 != 3;
-    /* the Cortex passes its input signal through; dual RX doubles it */
-    l->output_signal = s->cortex_input_signal;
+    /* the Cortex passes its input signal through unless told otherwise; dual RX doubles it */
+    l->output_signal = env("BD32_OUTPUT_SIGNAL", s->cortex_input_signal);
     l->output_signal_value = s->dual_rx ? 2 : 1;
     /* the channels assigned to A..F and A7 are stabilized */
     int assigned[] = { s->channel_a, s->channel_b, s->channel_c, s->channel_d, s->channel_e, s->channel_f, s->channel_a7 }, stabilized[16] = { 0 };
@@ -247,6 +284,7 @@ static int step(bd32_t *d, int handed) {
         move_live_values(d);
     }
     present_device(d);
+    remember();
     return handed;
 }
 
@@ -257,13 +295,14 @@ int BD32_PROCESS(int port, bd32_t *d) {
         return -5;
     }
     running = 1;
+    flashed = 0;
     int handed = step(d, 0);
     d->engine_control = RUN;
     __sync_synchronize();
     d->engine_status = CS_READY;
     pthread_mutex_unlock(&lock);
 
-    while (d->engine_control == RUN) {
+    while (d->engine_control == RUN && !flashed) {
         usleep(10000);
         pthread_mutex_lock(&lock);
         if (d->engine_control == RUN) {
@@ -302,6 +341,8 @@ int BD32_FLASH(int port, const char *path) {
     check_env();
     dev.firmware = version;
     dev.stuck = 0;
+    flashed = running;
+    remember();
     pthread_mutex_unlock(&lock);
     return 0;
 }

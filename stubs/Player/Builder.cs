@@ -86,6 +86,10 @@ namespace Player
                 else
                     Wire(root, field.Name, value as Component, -1);
             }
+            // Toggles come in option pairs (on/off, normal/reversed, ...): each pair shares a group.
+            var toggles = fields.Where(f => f.FieldType == typeof(Toggle)).Select(f => (Toggle)f.GetValue(component)).ToArray();
+            for (int i = 0; i + 1 < toggles.Length; i += 2)
+                toggles[i].group = toggles[i + 1].group = Child(component.gameObject, toggles[i].name + "Group", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
         }
 
         static object Make(Type type, GameObject parent, string name)

@@ -75,8 +75,9 @@ namespace Player
                 Builder.Call(component, method, null);
         }
 
-        // One typed line: "show <panel>", "<object> <method> [argument]", "<object> = <value>",
-        // "<object> ?" or "quit". Returns what it prints.
+        // One typed line: "show <panel>", "pointer <x> <y>" (moves the mouse pointer to that screen
+        // point), "<object> <method> [argument]", "<object> = <value>", "<object> ?" or "quit".
+        // Returns what it prints.
         public static string Execute(string line)
         {
             var words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -90,6 +91,11 @@ namespace Player
             if (words[0] == "show" && words.Length == 2)
             {
                 uGUIManager.ShowPanel(words[1]);
+                return "";
+            }
+            if (words[0] == "pointer" && words.Length == 3)
+            {
+                Host.MousePosition = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0);
                 return "";
             }
             var go = Find(words[0]);

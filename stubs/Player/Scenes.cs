@@ -20,6 +20,9 @@ namespace Player
 
         const string Language = "buttonDE:OnClickLanguageDE buttonEN:OnClickLanguageEN";
         const string CopyBank = "buttonCopyBank:OnClickButtonCopyBank";
+        const string Mount = "buttonMountX:OnMountRotateNickX buttonMountY:OnMountRotateGearY buttonMountZ:OnMountRotateRollZ buttonFirmwareUpdate:OnFWUpdateClick";
+        const string Bind = "buttonBindDSM2:OnClickButtonBindSpektrumSatDSM2 buttonBindDSMX:OnClickButtonBindSpektrumSatDSMX";
+        const string Failsafe = "buttonGetFailsafeValues:OnClickButtonGetFailsafeValues";
 
         // Registers every scene and the Help resource with the host; returns each panel's group tag.
         public static Dictionary<string, string> Register()
@@ -44,7 +47,7 @@ namespace Player
             Add(groups, "NaviM", Nav, T(typeof(TitleBindings)));
             Add(groups, "CortexNaviM", Nav, T(typeof(TitleBindings), typeof(CortexMenuBindings)));
 
-            Add(groups, "Dashboard", Expert, T(typeof(DashboardBindings), typeof(DashboardController)), null, root =>
+            Add(groups, "Dashboard", Expert, T(typeof(DashboardBindings), typeof(DashboardController)), Mount, root =>
             {
                 Help(root, "BD__help.dashboard");
                 Builder.Child(root, "labelSelectedOption", typeof(Text));
@@ -52,21 +55,21 @@ namespace Player
                 Builder.Child(root, "controllerOrientationOptions", typeof(ImageOptions)).GetComponent<ImageOptions>().labels = new[] { "LABEL UP", "LABEL DOWN" };
                 Builder.Child(root, "orientationLabel", typeof(UpdateOrientationLabel));
             });
-            Add(groups, "TxRx", Expert, T(typeof(TxRxBindings), typeof(TxRxController)), null, root => Help(root, "BD__help.txrx"));
+            Add(groups, "TxRx", Expert, T(typeof(TxRxBindings), typeof(TxRxController)), Bind + " " + Failsafe, root => Help(root, "BD__help.txrx"));
             Add(groups, "Swash", Expert, T(typeof(SwashBindings), typeof(SwashController)));
             Add(groups, "HeadTail", Expert, T(typeof(HeadTailBindings), typeof(HeadTailController)), CopyBank);
             Add(groups, "Governor", Expert, T(typeof(GovernorBindings), typeof(GovernorController)), CopyBank);
             Add(groups, "Horizon", Expert, T(typeof(HorizonBindings), typeof(HorizonController)));
             Add(groups, "Diagnosis", Expert, T(typeof(DiagnosisBindings), typeof(DiagnosisController)));
             Add(groups, "VibrationAnalysis", Expert, T(typeof(VibrationAnalysisBindings), typeof(VibrationAnalysisController)));
-            Add(groups, "CortexDashboard", Expert, T(typeof(CortexDashboardBindings), typeof(CortexDashboardController)));
-            Add(groups, "CortexDiagnosis", Expert, T(typeof(CortexDiagnosisBindings), typeof(CortexDiagnosisController)));
-            Add(groups, "CortexChannelAssignment", Expert, T(typeof(CortexChannelAssignmentBindings), typeof(CortexChannelAssignmentController)));
+            Add(groups, "CortexDashboard", Expert, T(typeof(CortexDashboardBindings), typeof(CortexDashboardController)), Mount);
+            Add(groups, "CortexDiagnosis", Expert, T(typeof(CortexDiagnosisBindings), typeof(CortexDiagnosisController)), Failsafe);
+            Add(groups, "CortexChannelAssignment", Expert, T(typeof(CortexChannelAssignmentBindings), typeof(CortexChannelAssignmentController)), Bind);
             Add(groups, "CortexChannelSelection", Expert, T(typeof(CortexChannelSelectionBindings), typeof(CortexChannelSelectionController)), CopyBank);
             Add(groups, "CortexAileronElevatorPitch", Expert, T(typeof(CortexAileronElevatorPitchBindings), typeof(CortexAileronElevatorPitchController)), CopyBank);
             Add(groups, "DashboardM", Expert, T(typeof(DashboardBindings), typeof(DashboardController)));
             Add(groups, "CortexDashboardM", Expert, T(typeof(CortexDashboardBindings), typeof(CortexDashboardControllerM)));
-            Add(groups, "CortexChannelAssignmentM", Expert, T(typeof(CortexChannelAssignmentBindings), typeof(CortexChannelAssignmentControllerM)));
+            Add(groups, "CortexChannelAssignmentM", Expert, T(typeof(CortexChannelAssignmentBindings), typeof(CortexChannelAssignmentControllerM)), Bind);
             Add(groups, "CortexChannelSelectionM", Expert, T(typeof(CortexChannelSelectionBindings), typeof(CortexChannelSelectionControllerM)), CopyBank);
             Add(groups, "CortexAileronElevatorPitchM", Expert, T(typeof(CortexAileronElevatorPitchBindings), typeof(CortexAileronElevatorPitchControllerM)), CopyBank);
             Add(groups, "DeviceSelectM", Expert, T(typeof(TableControllerDeviceSelect)), null, DeviceList);
@@ -108,6 +111,7 @@ namespace Player
             Builder.Child(root, "Light", typeof(Light), typeof(LightFlicker));
             Builder.Child(root, "Spinner", typeof(Image), typeof(ImageRotator));
             Builder.Child(root, "AxonLogoLabel", typeof(Text), typeof(HideDependency)).GetComponent<HideDependency>().Dependecy = root.GetComponent<StartBindings>().AxonLogo;
+            root.GetComponent<StartBindings>().buttonSetup.transform.Find("Text").gameObject.AddComponent<LocaLabel>().key = "BD__start.setup";
         }
 
         static void DeviceStatus(GameObject root)

@@ -20,7 +20,6 @@ namespace UnityEngine
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly Dictionary<Tuple<Type, string, int>, MethodInfo> methods = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
         static int assetDepth;
-        internal static volatile bool quit;
 
         internal static void Add(GameObject go)
         {
@@ -174,13 +173,9 @@ namespace UnityEngine
             co.done = true;
         }
 
-        static bool Ready(Coroutine co, bool endOfFrame)
+        static bool Ready(Coroutine co)
         {
-            if (co.done || co.owner.destroyed)
-                return false;
-            if (co.wait is WaitForEndOfFrame)
-                return endOfFrame;
-            if (endOfFrame || co.frame == Time.frameCount)
+            if (co.done || co.owner.destroyed || co.frame == Time.frameCount)
                 return false;
             if (co.wait is WaitForSeconds)
                 return Time.time >= co.until;
@@ -189,10 +184,10 @@ namespace UnityEngine
             return true;
         }
 
-        static void RunCoroutines(bool endOfFrame)
+        static void RunCoroutines()
         {
             foreach (var co in routines.ToArray())
-                if (Ready(co, endOfFrame))
+                if (Ready(co))
                     Step(co);
             routines.RemoveAll(co => co.done || co.owner.destroyed);
         }
@@ -218,11 +213,10 @@ namespace UnityEngine
             foreach (var b in live)
                 if (Runs(b) && b.started)
                     Call(b, "Update");
-            RunCoroutines(false);
+            RunCoroutines();
             foreach (var b in live)
                 if (Runs(b) && b.started)
                     Call(b, "LateUpdate");
-            RunCoroutines(true);
             while (doomed.Count > 0)
             {
                 var o = doomed[0];
@@ -290,8 +284,12 @@ namespace UnityEngine
                 return;
             }
             if (!additive)
-                foreach (var go in objects.Where(g => g.transform.m_Parent == null && !g.keep).ToArray())
-                    DestroyNow(go);
+            {
+                var unloaded = objects.Where(g => g.transform.m_Parent == null && !g.keep).ToArray();
+                if (Host.SceneUnloading != null)
+                    Array.ForEach(unloaded, Host.SceneUnloading);
+                Array.ForEach(unloaded, DestroyNow);
+            }
             build();
         }
 

@@ -9,10 +9,9 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public static Action<string> Log;
         public static Vector3 MousePosition;
-        public static bool MouseButton;
-        static volatile bool stop;
+        // Called with each root that a single scene load is about to destroy, while it is still whole.
+        public static Action<GameObject> SceneUnloading;
 
         public static void RegisterScene(string name, Action build) { Engine.scenes[name] = build; }
         public static void RegisterResource(string name, Func<Object> make) { Engine.resources[name] = make; }
@@ -22,13 +21,6 @@ namespace UnityEngine
         public static void Frame() { Engine.Frame(); }
         public static void RunFor(float seconds) { Loop(() => false, seconds); }
         public static bool RunUntil(Func<bool> condition, float timeoutSeconds) { return Loop(condition, timeoutSeconds); }
-        public static void Run()
-        {
-            Loop(() => stop || Engine.quit, double.MaxValue);
-            stop = Engine.quit = false;
-            Quit();
-        }
-        public static void Stop() { stop = true; }
 
         // Frames at Application.targetFrameRate in real time until done() or the time is up.
         static bool Loop(Func<bool> done, double seconds)
@@ -63,13 +55,12 @@ namespace UnityEngine
             Engine.scenes.Clear();
             Engine.resources.Clear();
             Engine.assets.Clear();
-            Engine.quit = stop = false;
             Time.Reset();
             Screen.Reset();
             PlayerPrefs.Drop();
             Application.targetFrameRate = 60;
             MousePosition = Vector3.zero;
-            MouseButton = false;
+            SceneUnloading = null;
         }
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance()
@@ -46,7 +45,6 @@ namespace UnityEngine
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static string dataPath { get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'); } }
-        public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
         public static string persistentDataPath
         {
             get
@@ -68,7 +66,6 @@ namespace UnityEngine
                 return lang.StartsWith("de") ? SystemLanguage.German : lang.StartsWith("en") ? SystemLanguage.English : SystemLanguage.Unknown;
             }
         }
-        public static void Quit() { Engine.quit = true; }
     }
 
     public struct Resolution
@@ -130,20 +127,13 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
         public static void DeleteKey(string key)
         {
             Prefs.Remove(key);
-            Save();
-        }
-        public static void DeleteAll()
-        {
-            Prefs.Clear();
             Save();
         }
         public static void Save()
@@ -153,7 +143,7 @@ namespace UnityEngine
         }
     }
 
-    // Log goes to standard output, warnings and errors to standard error; each line also goes to Host.Log.
+    // Log goes to standard output, warnings and errors to standard error.
     public static class Debug
     {
         static readonly object gate = new object();
@@ -164,9 +154,6 @@ namespace UnityEngine
             lock (gate)
             {
                 writer.WriteLine(line);
-                var sink = Host.Log;
-                if (sink != null)
-                    sink(line);
             }
         }
 
@@ -184,13 +171,11 @@ namespace UnityEngine
             var asset = Load(path);
             return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
         }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
     }
 
     public static class Input
     {
         public static Vector3 mousePosition { get { return Host.MousePosition; } }
-        public static bool GetMouseButton(int button) { return Host.MouseButton; }
     }
 
     public static class RectTransformUtility

@@ -16,8 +16,6 @@ namespace UnityEngine.Events
     {
         internal readonly List<Delegate> calls = new List<Delegate>();
 
-        public void RemoveAllListeners() { calls.Clear(); }
-
         // Listeners bound to an object of a copied tree are bound to its copy, as Unity does with
         // the calls wired in the editor.
         internal UnityEventBase Clone(Dictionary<object, object> map)
@@ -36,7 +34,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void Invoke()
         {
             foreach (UnityAction call in calls.ToArray())
@@ -48,7 +45,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in calls.ToArray())
@@ -68,7 +64,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public enum InputButton { Left, Right, Middle }
-        public Vector2 position, pressPosition;
+        public Vector2 position;
         public InputButton button;
     }
 
@@ -104,18 +100,15 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
         [SerializeField] Sprite m_Sprite;
-        [SerializeField] Type m_Type;
         [SerializeField] FillMethod m_FillMethod = FillMethod.Radial360;
         [SerializeField] float m_FillAmount = 1;
         [SerializeField] bool m_FillClockwise = true;
         [SerializeField] int m_FillOrigin;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public Type type { get { return m_Type; } set { m_Type = value; } }
         public FillMethod fillMethod { get { return m_FillMethod; } set { m_FillMethod = value; } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
         public bool fillClockwise { get { return m_FillClockwise; } set { m_FillClockwise = value; } }
@@ -253,24 +246,12 @@ namespace UnityEngine.UI
             m_Options.AddRange(options.Select(o => new OptionData(o)));
             RefreshShownValue();
         }
-        public void AddOptions(List<OptionData> options)
-        {
-            m_Options.AddRange(options);
-            RefreshShownValue();
-        }
-        public void ClearOptions()
-        {
-            m_Options.Clear();
-            m_Value = 0;
-            RefreshShownValue();
-        }
         public void RefreshShownValue()
         {
             if (m_CaptionText != null)
                 m_CaptionText.text = m_Value < m_Options.Count ? m_Options[m_Value].text : "";
         }
         public void Show() { IsExpanded = true; }
-        public void Hide() { IsExpanded = false; }
     }
 
     public class Slider : Selectable
@@ -310,46 +291,20 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
         [SerializeField] string m_Text = "";
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
         public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public string text
-        {
-            get { return m_Text; }
-            set
-            {
-                if (m_Text == (value ?? ""))
-                    return;
-                m_Text = value ?? "";
-                m_OnValueChanged.Invoke(m_Text);
-            }
-        }
+        public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
     }
 
     public class ScrollRect : UIBehaviour
     {
-        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-
         [SerializeField] RectTransform m_Content;
-        [SerializeField] Vector2 m_NormalizedPosition = new Vector2(0, 1);
-        [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+        [SerializeField] float m_VerticalNormalizedPosition = 1;
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public float horizontalNormalizedPosition { get { return m_NormalizedPosition.x; } set { Move(new Vector2(value, m_NormalizedPosition.y)); } }
-        public float verticalNormalizedPosition { get { return m_NormalizedPosition.y; } set { Move(new Vector2(m_NormalizedPosition.x, value)); } }
-
-        void Move(Vector2 position)
-        {
-            if (position.x == m_NormalizedPosition.x && position.y == m_NormalizedPosition.y)
-                return;
-            m_NormalizedPosition = position;
-            m_OnValueChanged.Invoke(position);
-        }
+        public float verticalNormalizedPosition { get { return m_VerticalNormalizedPosition; } set { m_VerticalNormalizedPosition = value; } }
     }
 }

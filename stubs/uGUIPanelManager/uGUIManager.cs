@@ -11,9 +11,11 @@ namespace uGUIPanelManager
         public List<uGUIManagedPanel> managedPanels = new List<uGUIManagedPanel>();
         public List<uGUIMovingPanel> movingPanels = new List<uGUIMovingPanel>();
 
+        // A shown panel whose scene a scene load takes away is hidden first, with its hide events.
         void Awake()
         {
             instance = this;
+            Host.SceneUnloading = root => managedPanels.FindAll(p => p.root == root).ForEach(p => HidePanel(p.name));
         }
 
         public void AddPanel(string name, string groupTag)
@@ -88,7 +90,7 @@ namespace uGUIPanelManager
                     continue;
                 HidePanel(panel.name);
                 if (panel.root != null)
-                    Destroy(panel.root);
+                    DestroyImmediate(panel.root);
                 panel.root = null;
             }
         }
