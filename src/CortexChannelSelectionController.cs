@@ -21,7 +21,7 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 		this.UpdateStabilizedChannels();
 		for (int i = 0; i < 16; i++)
 		{
-			if (this.cortexModel.IsChannelStabilized(i))
+			if (this.cortexModel != null && this.cortexModel.IsChannelStabilized(i))
 			{
 				this.ActivateChannel(i);
 				this.bindings.channelGainSliders[i].transform.parent.gameObject.SetActive(true);

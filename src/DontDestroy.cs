@@ -1,6 +1,6 @@
 /*
- * Keeps its object alive across scene loads. It destroys a newly awakened copy when another object
- * with the same name also carries this component.
+ * Keeps its object alive across scene loads. With OnlyOneInstance set, it destroys a newly awakened
+ * copy when another object with the same name also carries this component.
  */
 using UnityEngine;
 
@@ -20,7 +20,7 @@ public class DontDestroy : MonoBehaviour {
 			}
 		}
 
-		if (count > 1) {
+		if (OnlyOneInstance && count > 1) {
 			Destroy (gameObject);
 			return;
 		}

@@ -9,6 +9,7 @@ public class Helper_Populator<TT> : MonoCached {
 	public GameObject prefab;
 	public RectTransform root;
 	protected List<GameObject> instances = new List<GameObject>();
+	private Coroutine population;
 	
 	/// <summary>
 	/// Will attempt to generate the list based on the input source objects.
@@ -35,7 +36,7 @@ public class Helper_Populator<TT> : MonoCached {
 	/// <param name="sourceObjects">Import array that will be used for building the list.</param>
 	public virtual void PopulateAsync(TT[] sourceObjects) {
 		Clear();
-		StartCoroutine(AsyncPopulation(sourceObjects));
+		population = StartCoroutine(AsyncPopulation(sourceObjects));
 	}
 	
 	IEnumerator AsyncPopulation(TT[] sourceObjects) {
@@ -61,6 +62,8 @@ public class Helper_Populator<TT> : MonoCached {
 	}
 	
 	public virtual void Clear() {
+		if(population != null)
+			StopCoroutine(population);
 		for(int i=0; i<instances.Count; i++) 
 			if(instances[i]!= null) 
 				Destroy(instances[i]);

@@ -46,9 +46,9 @@ public class OpenFileDialog : SingletonComponent<OpenFileDialog> {
 		openFileDialog.FilterIndex = 2;
 		openFileDialog.RestoreDirectory = false;
 
-		openFileDialog.ShowDialog ();
-
 		openFileDialog.Title = "Select";
+
+		openFileDialog.ShowDialog ();
 
 		// Empty when the user cancels, because no file was chosen.
 		return openFileDialog.FileName;

@@ -353,6 +353,7 @@ public class RadialSlider : MonoBehaviour, IPointerClickHandler, IPointerEnterHa
 
 			if (!interactable)
 			{
+				isPointerDown = false;
 				DisableButtons();
 			}
 			else
@@ -425,15 +426,15 @@ public class RadialSlider : MonoBehaviour, IPointerClickHandler, IPointerEnterHa
 	public RadialSliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 	/// <summary>
-	/// Adds one step whenever the current value is below maxValue; the Value setter then applies
-	/// the new value's fill direction.
+	/// Adds one step, up to maxValue, whenever the current value is below maxValue; the Value setter
+	/// then applies the new value's fill direction.
 	/// </summary>
 	public void OnClickButtonPlus()
 	{
 		if (value < maxValue)
 		{
 			AdaptFillDirection(value);
-			Value += stepSize;
+			Value = Mathf.Min(value + stepSize, maxValue);
 		}
 	}
 
@@ -442,7 +443,7 @@ public class RadialSlider : MonoBehaviour, IPointerClickHandler, IPointerEnterHa
 		if (value > minValue)
 		{
 			AdaptFillDirection(value);
-			Value -= stepSize;
+			Value = Mathf.Max(value - stepSize, minValue);
 		}
 	}
 

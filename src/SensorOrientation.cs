@@ -85,14 +85,15 @@ public class SensorOrientation : MonoBehaviour {
 		if (helper == null)
 			helper = new GameObject ("helper");
 
-		// Tries an X turn then a Y turn in 90-degree steps and compares Euler angles within 0.1
-		// degree. The first match wins, so any pose reachable this way is stored with zRoll 0.
+		// Tries an X turn then a Y turn in 90-degree steps and compares the rotations within 0.1
+		// degree (not their Euler angles, which differ for one pose at 0/360 and at nick 90 or 270).
+		// The first match wins, so any pose reachable this way is stored with zRoll 0.
 		for (int i = 0; i < 360; i += 90) {
 			for (int j = 0; j < 360; j += 90) {
 				helper.transform.rotation = Quaternion.identity;
 				helper.transform.Rotate (Vector3.right, i);
 				helper.transform.Rotate (Vector3.up, j);
-				if (Vector3Compare(helper.transform.rotation.eulerAngles, SensorFinalRotation.transform.rotation.eulerAngles)) {
+				if (Quaternion.Angle(helper.transform.rotation, SensorFinalRotation.transform.rotation) < 0.1f) {
 					xNick = i;
 					zRoll = 0;
 					yGear = j;
@@ -108,7 +109,7 @@ public class SensorOrientation : MonoBehaviour {
 				helper.transform.rotation = Quaternion.identity;
 				helper.transform.Rotate (Vector3.forward, i);
 				helper.transform.Rotate (Vector3.up, j);
-				if (Vector3Compare(helper.transform.rotation.eulerAngles, SensorFinalRotation.transform.rotation.eulerAngles)) {
+				if (Quaternion.Angle(helper.transform.rotation, SensorFinalRotation.transform.rotation) < 0.1f) {
 					xNick = 0;
 					zRoll = i;
 					yGear = j;

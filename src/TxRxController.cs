@@ -198,6 +198,7 @@ public class TxRxController : SceneController
         else
         {
             dropDown.value = 2;
+            panelFailsafe.gameObject.SetActive(true);
         }
     }
 

@@ -81,13 +81,13 @@ public class VibrationAnalysisController : SceneController
             this.bindings.imageHeliMotor.color = COLOR_GREEN;
             this.bindings.imageHeliHead.color = COLOR_GREEN;
         }
-        else if (this.axonModel.VibrationsTail == AxonModel.AxonVibrationState.YELLOW)
+        else if (this.axonModel.VibrationsTail == AxonModel.AxonVibrationState.YELLOW && this.axonModel.VibrationsTail >= this.axonModel.VibrationsHead)
         {
             this.bindings.imageHeliTail.color = COLOR_YELLOW;
             this.bindings.imageHeliMotor.color = COLOR_GRAY;
             this.bindings.imageHeliHead.color = COLOR_GRAY;
         }
-        else if (this.axonModel.VibrationsTail == AxonModel.AxonVibrationState.RED)
+        else if (this.axonModel.VibrationsTail == AxonModel.AxonVibrationState.RED && this.axonModel.VibrationsTail >= this.axonModel.VibrationsHead)
         {
             this.bindings.imageHeliTail.color = COLOR_RED;
             this.bindings.imageHeliMotor.color = COLOR_GRAY;

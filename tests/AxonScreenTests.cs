@@ -341,6 +341,13 @@ public class AxonScreenTests : ScreenTest
 
         Assert.True(Until(() => states().All(s => s == AxonModel.AxonVibrationState.NONE)));
         Assert.All(images, image => Assert.Equal("0,255,0", Rgb(image)));
+
+        // of two parts the worse shows: a red head over a yellow tail (the screen hidden, so the device's values stay out)
+        Do("buttonDashboard OnPointerClick");
+        Model.VibrationsHead = AxonModel.AxonVibrationState.RED;
+        Model.VibrationsTail = AxonModel.AxonVibrationState.YELLOW;
+        Find<VibrationAnalysisController>().Init();
+        Assert.Equal(new[] { "255,0,0", "132,132,132", "132,132,132" }, images.Select(Rgb));
     }
 
     [Fact] // job 19
@@ -359,6 +366,12 @@ public class AxonScreenTests : ScreenTest
         Assert.True(Shown("Dashboard") && Shown("Navi") && !Shown("Governor"));
         Assert.Equal((int)AxonModel.AxonFlightStyle.Sport, PlayerPrefs.GetInt(PlayerPrefsConstants.FLIGHTSTYLE));
         Assert.False(Shown("InformationPopup"));
+
+        // a file another program has open for reading loads too
+        Model.GovernorDelay = 3;
+        using (File.OpenRead(file))
+            AnswerFileDialog(file, "Navi OnLoadButtonClick");
+        Assert.Equal(9, Model.GovernorDelay);
 
         File.WriteAllText(file, File.ReadAllText(file).Replace("<FlashVersion>5<", "<FlashVersion>6<"));
         Model.GovernorDelay = 3;

@@ -188,6 +188,12 @@ public class CortexTests : ScreenTest
         Assert.False(App.IsPanelShown("CortexChannelSelection"));
         Assert.True(Until(() => Do("bluetoothDeviceId ?") == "renveTor-BT"));
 
+        // a file another program has open for reading loads too
+        Do("bluetoothDeviceId = Changed");
+        using (File.OpenRead(file))
+            AnswerFileDialog(file, "buttonLoad OnPointerClick");
+        Assert.Equal("renveTor-BT", App.CortexModel.BluetoothDeviceId);
+
         // a file of a newer data version is not loaded
         File.WriteAllText(file, File.ReadAllText(file).Replace("<FlashVersion>5<", "<FlashVersion>6<").Replace("<Deadband>2<", "<Deadband>9<"));
         AnswerFileDialog(file, "buttonLoad OnPointerClick");

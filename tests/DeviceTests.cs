@@ -102,13 +102,25 @@ public class DeviceTests : ProgramTest
     }
 
     [Fact]
-    public void AStuckDeviceIsFlashedAndConnects()
+    public void AStuckDeviceIsFlashedOnceAndConnects()
     {
         // Old firmware alone is flashed without a reconnect (above), so connecting shows the stuck path. The
         // stand-in flashes at once, so here the reconnect races the UPDATING FIRMWARE text the test above sees.
-        Start("40", "1900", stuck: true);
-        Assert.True(Until(() => App.CortexModel != null && StartScreen.buttonExpert.gameObject.activeSelf));
+        var log = new StringWriter();
+        TextWriter output = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Start("40", "1900", stuck: true);
+            Assert.True(Until(() => App.CortexModel != null && StartScreen.buttonExpert.gameObject.activeSelf));
+            Host.RunFor(1f);
+        }
+        finally
+        {
+            Console.SetOut(output);
+        }
         Assert.Equal("2100", App.CortexModel.FirmwareVersion);
+        Assert.Single(log.ToString().Split('\n'), line => line.StartsWith("StartFirmwareUpdateProcess"));
     }
 
     [Fact]

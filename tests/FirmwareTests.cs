@@ -41,6 +41,13 @@ public class FirmwareTests : ProgramTest, System.IDisposable
         Assert.True(PopupSays("NEW FIRMWARE AVAILABLE"));
         Assert.True(Find<FirmwareUpdateBindings>().getNewFirmwareButton.gameObject.activeSelf);
 
+        // a download that fails updates nothing
+        string image = Path.Combine(DataFolder, "server", "renveTor_V2300.img");
+        File.Move(image, image + ".gone");
+        Do("getNewFirmwareButton OnPointerClick");
+        Assert.False(Until(() => AppController.UpdatingFirmware || !RenveTorProcess.IsDeviceConnected, 2.5f));
+        File.Move(image + ".gone", image);
+
         Do("getNewFirmwareButton OnPointerClick");
         Assert.Equal(Image("renveTor_V2300.img"), File.ReadAllText(Path.Combine(DataFolder, "Firmware", "renveTor_V2300.img")));
         Assert.True(Until(() => RenveTorProcess.IsDeviceConnected && RenveTorProcess.BD32_ARRAY.csdata.firmware_version == 2300), "flashed");

@@ -95,9 +95,11 @@ public class MobileTests : ProgramTest
         Assert.Same(devices[0], table.SelectedDevice);
         Assert.True(table.connectButton.interactable);
 
-        // a new list replaces the rows
+        // a new list replaces the rows, even one given while the last is still being filled
+        table.SetTableModel(devices);
         table.SetTableModel(new List<Device> { new Device { name = "Cortex C" } });
-        Assert.True(Until(() => table.root.GetComponentsInChildren<LineBinding>().Length == 1));
+        Host.RunFor(0.2f);
+        Assert.Equal(new[] { "Cortex C" }, table.root.GetComponentsInChildren<LineBinding>().Select(r => r.Name.text));
     }
 
     [Fact]

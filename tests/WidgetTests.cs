@@ -129,16 +129,21 @@ public class WidgetTests : ScreenTest
     {
         Start(noDevice: true);
         Assert.True(Until(() => Find<StartBindings>() != null));
-        var label = Find<StartBindings>().transform.Find("AxonLogoLabel").gameObject;
+        var label = Find<StartBindings>().transform.Find("AxonLogoLabel").GetComponent<Text>();
+        Func<bool> labelShown = () => label.gameObject.activeInHierarchy && label.enabled;
         var spinner = GameObject.Find("Spinner").transform;
         var light = Find<Light>();
-        Assert.True(Until(() => !label.activeSelf));
+        Assert.True(Until(() => !labelShown()));
 
         float time = Time.time, angle = spinner.eulerAngles.z;
         var intensities = new HashSet<float>();
         Assert.True(Until(() => intensities.Add(light.intensity) && intensities.Count > 5, 1));
         Assert.InRange((angle - spinner.eulerAngles.z + 360) % 360 - 50 * (Time.time - time), -0.05f, 0.05f);
         Assert.All(intensities, i => Assert.InRange(i, 0.5f, 1f));
+
+        // a device plugged in: the label shows with its logo
+        Environment.SetEnvironmentVariable("BD32_NO_DEVICE", null);
+        Assert.True(Until(() => Find<StartBindings>().AxonLogo.activeSelf && labelShown()));
     }
 
     [Fact] // job 31, on the expert screens

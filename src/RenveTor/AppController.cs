@@ -264,7 +264,7 @@ namespace RenveTor {
                         this.StartRenveTorProcess();
                     }
                     //Wait until Engine is ready or is in error state or is switched off
-                    while ((RenveTorProcess.IsRunning && (RenveTorProcess.BD32_ARRAY.engine_status == (uint)RenveTorProcess.ENGINESTATUS.CS_NOT_READY) || (RenveTorProcess.BD32_ARRAY.engine_status == (uint)RenveTorProcess.ENGINESTATUS.CS_ERROR))) {
+                    while ((RenveTorProcess.IsRunning && (RenveTorProcess.BD32_ARRAY.engine_status == (uint)RenveTorProcess.ENGINESTATUS.CS_NOT_READY) && (RenveTorProcess.BD32_ARRAY.engine_status != (uint)RenveTorProcess.ENGINESTATUS.CS_ERROR))) {
                     }
 
                     if ((short)RenveTorProcess.BD32_ARRAY.csdata.firmware_version == 0) {
@@ -278,8 +278,9 @@ namespace RenveTor {
                             if (RenveTorProcess.IsFirmwareUpdateStuck()) {
                                 if (isMobile) {
                                     ForcedUpdatingFirmware = true;
-                                } else {
+                                } else if (!AppController.UpdatingFirmware) {
                                     Debug.Log("fixing stuck firmware");
+                                    AppController.UpdatingFirmware = true;
                                     UpdateDefaultFirmware(false);
                                 }
                             } else {

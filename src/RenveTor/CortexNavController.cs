@@ -80,7 +80,7 @@ namespace RenveTor
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.DtdProcessing = DtdProcessing.Prohibit;
             settings.XmlResolver = null;
-            using (FileStream f = new FileStream(path, FileMode.Open))
+            using (FileStream f = new FileStream(path, FileMode.Open, FileAccess.Read))
             using (XmlReader reader = XmlReader.Create(f, settings))
             {
                 return serializer.Deserialize(reader) as CortexModel;

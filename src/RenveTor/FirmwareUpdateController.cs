@@ -52,6 +52,7 @@ namespace RenveTor
 
         public void Init()
         {
+            firmwareFound = false;
             CheckForFWUpdates();
             if(firmwareFound)
             {
@@ -220,6 +221,7 @@ namespace RenveTor
             catch (Exception ex)
             {
                 Debug.Log(ex.ToString());
+                return;
             }
 
             SingletonComponent<AppController>.instance.UpdateFirmware(path);

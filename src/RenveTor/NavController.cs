@@ -87,7 +87,7 @@ namespace RenveTor
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.DtdProcessing = DtdProcessing.Prohibit;
             settings.XmlResolver = null;
-            using (FileStream fs = new FileStream(path, FileMode.Open))
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             using (XmlReader reader = XmlReader.Create(fs, settings))
             {
                 return xmlSerializer.Deserialize(reader) as AxonModel;

@@ -126,6 +126,8 @@ namespace UnityEngine
         }
 
         public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+        // The angle in degrees of the turn from a to b (q and -q are one rotation).
+        public static float Angle(Quaternion a, Quaternion b) { return (float)(2 * Math.Acos(Math.Min(1.0, Math.Abs((double)Dot(a, b)))) * 180 / Math.PI); }
 
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
