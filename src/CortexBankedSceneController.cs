@@ -1,9 +1,7 @@
 using UnityEngine;
 
-// Token: 0x02000324 RID: 804
 public abstract class CortexBankedSceneController : BankedSceneController
 {
-	// Token: 0x06001565 RID: 5477 RVA: 0x00098D68 File Offset: 0x00096F68
 	public override void Awake()
 	{
 		this.selectedBank = 1;

@@ -2,17 +2,14 @@ using RenveTor;
 using System;
 using UnityEngine;
 
-// Token: 0x02000325 RID: 805
 public class CortexChannelAssignmentController : SceneController
 {
-	// Token: 0x06001566 RID: 5478 RVA: 0x00098D98 File Offset: 0x00096F98
 	public override void Awake()
 	{
 		base.Awake();
 		this.bindings = (UnityEngine.Object.FindObjectsOfType(typeof(CortexChannelAssignmentBindings))[0] as CortexChannelAssignmentBindings);
 	}
 
-	// Token: 0x06001567 RID: 5479 RVA: 0x00098DC0 File Offset: 0x00096FC0
 	public override void Init()
 	{
 		base.SetActiveMenuButton(SingletonComponent<CortexMenuBindings>.instance.buttonChannelAssignment);
@@ -61,7 +58,6 @@ public class CortexChannelAssignmentController : SceneController
 		}
 	}
 
-	// Token: 0x06001568 RID: 5480 RVA: 0x00099098 File Offset: 0x00097298
 	private void ShowOutputSignal()
 	{
 		CortexModel.CortexOutputSignal outputSignal = this.cortexModel.OutputSignal;
@@ -112,7 +108,6 @@ public class CortexChannelAssignmentController : SceneController
 		this.bindings.outputSignal.text = text;
 	}
 
-	// Token: 0x06001569 RID: 5481 RVA: 0x00099298 File Offset: 0x00097498
 	private void ShowInputSignal()
 	{
 		CortexModel.CortexInputSignal inputSignal = this.cortexModel.InputSignal;
@@ -160,33 +155,28 @@ public class CortexChannelAssignmentController : SceneController
 		this.bindings.inputSignal.text = text;
 	}
 
-	// Token: 0x0600156A RID: 5482 RVA: 0x0009945F File Offset: 0x0009765F
 	public void OnClickButtonBindSpektrumSatDSM2()
 	{
 		this.cortexModel.BindSpektrumSat = CortexModel.CortexBindSpektrumSat.DSM2;
 		this.BindSpektrumSat();
 	}
 
-	// Token: 0x0600156B RID: 5483 RVA: 0x00099473 File Offset: 0x00097673
 	public void OnClickButtonBindSpektrumSatDSMX()
 	{
 		this.cortexModel.BindSpektrumSat = CortexModel.CortexBindSpektrumSat.DSMX;
 		this.BindSpektrumSat();
 	}
 
-	// Token: 0x0600156C RID: 5484 RVA: 0x00099487 File Offset: 0x00097687
 	public void OnClickDualRxOn()
 	{
 		this.cortexModel.IsDualRxOn = true;
 	}
 
-	// Token: 0x0600156D RID: 5485 RVA: 0x00099495 File Offset: 0x00097695
 	public void OnClickDualRxOff()
 	{
 		this.cortexModel.IsDualRxOn = false;
 	}
 
-	// Token: 0x0600156E RID: 5486 RVA: 0x000994A4 File Offset: 0x000976A4
 	private unsafe void BindSpektrumSat()
 	{
 		fixed (RenveTor.NativeMethods.bd32_t* ptr = &RenveTor.RenveTorProcess.BD32_ARRAY)
@@ -200,7 +190,6 @@ public class CortexChannelAssignmentController : SceneController
 		this.ShowOutputSignal();
 	}
 
-	// Token: 0x0600156F RID: 5487 RVA: 0x00099554 File Offset: 0x00097754
 	public void OnServoTypeChanged()
 	{
 		int value = this.bindings.servoType.value;
@@ -208,7 +197,6 @@ public class CortexChannelAssignmentController : SceneController
 		this.cortexModel.ServoType = servoType;
 	}
 
-	// Token: 0x06001570 RID: 5488 RVA: 0x00099580 File Offset: 0x00097780
 	private void ForceDualRxOff()
 	{
 		this.bindings.dualRxOn.isOn = false;
@@ -216,6 +204,5 @@ public class CortexChannelAssignmentController : SceneController
 		this.OnClickDualRxOff();
 	}
 
-	// Token: 0x040013DA RID: 5082
 	private CortexChannelAssignmentBindings bindings;
 }

@@ -2,10 +2,8 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Token: 0x02000326 RID: 806
 public class CortexChannelSelectionController : CortexBankedSceneController
 {
-	// Token: 0x06001571 RID: 5489 RVA: 0x000995B0 File Offset: 0x000977B0
 	public override void Awake()
 	{
 		base.Awake();
@@ -13,7 +11,6 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 		base.SetBankBindings(this.bindings);
 	}
 
-	// Token: 0x06001572 RID: 5490 RVA: 0x000995E0 File Offset: 0x000977E0
 	public override void Init()
 	{
 		base.Init();
@@ -39,7 +36,6 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 		}
 	}
 
-	// Token: 0x06001573 RID: 5491 RVA: 0x00099698 File Offset: 0x00097898
 	private unsafe void UpdateStabilizedChannels()
 	{
 		if (this.cortexModel != null)
@@ -51,7 +47,6 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 		}
 	}
 
-	// Token: 0x06001574 RID: 5492 RVA: 0x000996E8 File Offset: 0x000978E8
 	private void DeactivateChannel(int i)
 	{
 		this.bindings.channelToggles[i].interactable = false;
@@ -59,7 +54,6 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 		this.bindings.channelLabels[i].gameObject.SetActive(false);
 	}
 
-	// Token: 0x06001575 RID: 5493 RVA: 0x00099740 File Offset: 0x00097940
 	private void ActivateChannel(int i)
 	{
 		this.bindings.channelToggles[i].interactable = true;
@@ -67,7 +61,6 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 		this.bindings.channelLabels[i].gameObject.SetActive(true);
 	}
 
-	// Token: 0x06001576 RID: 5494 RVA: 0x0009978C File Offset: 0x0009798C
 	private void SetChannelActivity(int i, bool active)
 	{
 		this.bindings.channelGainSliders[i].transform.parent.gameObject.SetActive(active);
@@ -82,7 +75,6 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 		}
 	}
 
-	// Token: 0x06001577 RID: 5495 RVA: 0x0009985E File Offset: 0x00097A5E
 	public override void UpdateBankedValues()
 	{
 		if (this.selectedBank == 1)
@@ -123,7 +115,6 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 		}
 	}
 
-	// Token: 0x06001578 RID: 5496 RVA: 0x0009988A File Offset: 0x00097A8A
 	public override void CopyBank(int targetBank)
 	{
 		if (targetBank == 1)
@@ -144,7 +135,6 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 		}
 	}
 
-	// Token: 0x06001579 RID: 5497 RVA: 0x000998B8 File Offset: 0x00097AB8
 	public void OnCheckboxValueChanged(int channel)
 	{
 		if (this.bindings.channelToggles[channel].isOn)
@@ -175,7 +165,6 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 		}
 	}
 
-	// Token: 0x0600157A RID: 5498 RVA: 0x000999D0 File Offset: 0x00097BD0
 	public void OnChannelGyroGainValueChanged(int index)
 	{
 		int value = (int)this.bindings.channelGainSliders[index].value;
@@ -189,6 +178,5 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 		}
 	}
 
-	// Token: 0x040013DC RID: 5084
 	private CortexChannelSelectionBindings bindings;
 }

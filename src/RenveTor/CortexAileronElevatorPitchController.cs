@@ -3,10 +3,8 @@ using UnityEngine;
 
 namespace RenveTor
 {
-	// Token: 0x02000322 RID: 802
 	public class CortexAileronElevatorPitchController : CortexBankedSceneController
 	{
-		// Token: 0x06001544 RID: 5444 RVA: 0x00097AA0 File Offset: 0x00095CA0
 		public override void Awake()
 		{
 			base.Awake();
@@ -14,7 +12,6 @@ namespace RenveTor
 			base.SetBankBindings(this.bindings);
 		}
 
-		// Token: 0x06001545 RID: 5445 RVA: 0x00097AD3 File Offset: 0x00095CD3
 		public override void Init()
 		{
 			base.Init();
@@ -25,7 +22,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x06001546 RID: 5446 RVA: 0x00097B08 File Offset: 0x00095D08
 		public override void UpdateBankedValues()
 		{
 			if (this.selectedBank == 1)
@@ -60,7 +56,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x06001547 RID: 5447 RVA: 0x00097FC0 File Offset: 0x000961C0
 		public override void CopyBank(int targetBank)
 		{
 			if (targetBank == 1)
@@ -95,7 +90,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x06001548 RID: 5448 RVA: 0x00098364 File Offset: 0x00096564
 		public void OnAileronGyroModeValueChanged()
 		{
 			CortexModel.CortexGyroMode cortexGyroMode = (CortexModel.CortexGyroMode)this.bindings.aileronGyroMode.value;
@@ -109,7 +103,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x06001549 RID: 5449 RVA: 0x000983BC File Offset: 0x000965BC
 		public void OnAileronGyroGainValueChanged()
 		{
 			int value = this.bindings.aileronGyroGain.Value;
@@ -123,7 +116,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x0600154A RID: 5450 RVA: 0x0009840C File Offset: 0x0009660C
 		public void OnAileronStickPriorityValueChanged()
 		{
 			int value = this.bindings.aileronStickPriority.Value;
@@ -137,7 +129,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x0600154B RID: 5451 RVA: 0x0009845C File Offset: 0x0009665C
 		public void OnAileronLockInCharacteristicsValueChanged()
 		{
 			int value = this.bindings.aileronLockInCharacteristics.Value;
@@ -151,7 +142,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x0600154C RID: 5452 RVA: 0x000984AC File Offset: 0x000966AC
 		public void OnElevatorGyroModeValueChanged()
 		{
 			CortexModel.CortexGyroMode cortexGyroMode = (CortexModel.CortexGyroMode)this.bindings.elevatorGyroMode.value;
@@ -165,7 +155,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x0600154D RID: 5453 RVA: 0x00098504 File Offset: 0x00096704
 		public void OnElevatorGyroGainValueChanged()
 		{
 			int value = this.bindings.elevatorGyroGain.Value;
@@ -179,7 +168,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x0600154E RID: 5454 RVA: 0x00098554 File Offset: 0x00096754
 		public void OnElevatorStickPriorityValueChanged()
 		{
 			int value = this.bindings.elevatorStickPriority.Value;
@@ -193,7 +181,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x0600154F RID: 5455 RVA: 0x000985A4 File Offset: 0x000967A4
 		public void OnElevatorLockInCharacteristicsValueChanged()
 		{
 			int value = this.bindings.elevatorLockInCharacteristics.Value;
@@ -207,7 +194,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x06001550 RID: 5456 RVA: 0x000985F4 File Offset: 0x000967F4
 		public void OnPitchGyroModeValueChanged()
 		{
 			CortexModel.CortexGyroMode cortexGyroMode = (CortexModel.CortexGyroMode)this.bindings.pitchGyroMode.value;
@@ -221,7 +207,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x06001551 RID: 5457 RVA: 0x0009864C File Offset: 0x0009684C
 		public void OnPitchGyroGainValueChanged()
 		{
 			int value = this.bindings.pitchGyroGain.Value;
@@ -235,7 +220,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x06001552 RID: 5458 RVA: 0x0009869C File Offset: 0x0009689C
 		public void OnPitchStickPriorityValueChanged()
 		{
 			int value = this.bindings.pitchStickPriority.Value;
@@ -249,7 +233,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x06001553 RID: 5459 RVA: 0x000986EC File Offset: 0x000968EC
 		public void OnPitchLockInCharacteristicsValueChanged()
 		{
 			int value = this.bindings.pitchLockInCharacteristics.Value;
@@ -263,7 +246,6 @@ namespace RenveTor
 			}
 		}
 
-		// Token: 0x040013D5 RID: 5077
 		private CortexAileronElevatorPitchBindings bindings;
 	}
 }
