@@ -69,40 +69,40 @@ public class CortexChannelAssignmentController : SceneController
 		switch (outputSignal)
 		{
 		case CortexModel.CortexOutputSignal.PWM_SINGLE_CHANNEL:
-			text += Loca.Translate("Cortex__signal.option.singleChannels", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.singleChannels").ToUpper();
 			break;
 		case CortexModel.CortexOutputSignal.FUTABA_S_BUS:
-			text += Loca.Translate("Cortex__signal.option.futaba", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.futaba").ToUpper();
 			break;
 		case CortexModel.CortexOutputSignal.JETI_EX:
-			text += Loca.Translate("Cortex__signal.option.jeti", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.jeti").ToUpper();
 			break;
 		case CortexModel.CortexOutputSignal.GRAUPNER_SUM_D:
-			text += Loca.Translate("Cortex__signal.option.graupner", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.graupner").ToUpper();
 			break;
 		case CortexModel.CortexOutputSignal.JR_X_BUS_A:
-			text += Loca.Translate("Cortex__signal.option.xBusA", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.xBusA").ToUpper();
 			break;
 		case CortexModel.CortexOutputSignal.JR_X_BUS_B:
-			text += Loca.Translate("Cortex__signal.option.xBusB", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.xBusB").ToUpper();
 			break;
 		case CortexModel.CortexOutputSignal.JR_DMSS:
-			text += Loca.Translate("Cortex__signal.option.Dmss", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.Dmss").ToUpper();
 			break;
 		case CortexModel.CortexOutputSignal.HITEC_S_BUS:
-			text += Loca.Translate("Cortex__signal.option.hitec", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.hitec").ToUpper();
 			break;
 		case CortexModel.CortexOutputSignal.PPM_SUM:
-			text += Loca.Translate("Cortex__signal.option.ppm", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.ppm").ToUpper();
 			break;
 		case CortexModel.CortexOutputSignal.SRXL:
-			text += Loca.Translate("Cortex__signal.option.srxl", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.srxl").ToUpper();
 			break;
 		case CortexModel.CortexOutputSignal.SPEKTRUM_SAT:
-			text += Loca.Translate("Cortex__signal.option.spektrumsat", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.spektrumsat").ToUpper();
 			break;
 		case CortexModel.CortexOutputSignal.NO_SIGNAL:
-			text += Loca.Translate("Cortex__signal.option.noSignal", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.noSignal").ToUpper();
 			break;
 		}
 		this.bindings.outputSignal.text = text;
@@ -119,37 +119,37 @@ public class CortexChannelAssignmentController : SceneController
 		switch (inputSignal)
 		{
 		case CortexModel.CortexInputSignal.PWM_SINGLE_CHANNEL:
-			text += Loca.Translate("Cortex__signal.option.cableloom", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.cableloom").ToUpper();
 			break;
 		case CortexModel.CortexInputSignal.FUTABA_S_BUS:
-			text += Loca.Translate("Cortex__signal.option.futaba", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.futaba").ToUpper();
 			break;
 		case CortexModel.CortexInputSignal.JETI_EX:
-			text += Loca.Translate("Cortex__signal.option.jeti", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.jeti").ToUpper();
 			break;
 		case CortexModel.CortexInputSignal.GRAUPNER_SUM_D:
-			text += Loca.Translate("Cortex__signal.option.graupner", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.graupner").ToUpper();
 			break;
 		case CortexModel.CortexInputSignal.JR_X_BUS_A:
-			text += Loca.Translate("Cortex__signal.option.xBusA", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.xBusA").ToUpper();
 			break;
 		case CortexModel.CortexInputSignal.JR_X_BUS_B:
-			text += Loca.Translate("Cortex__signal.option.xBusB", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.xBusB").ToUpper();
 			break;
 		case CortexModel.CortexInputSignal.JR_DMSS:
-			text += Loca.Translate("Cortex__signal.option.Dmss", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.Dmss").ToUpper();
 			break;
 		case CortexModel.CortexInputSignal.HITEC_S_BUS:
-			text += Loca.Translate("Cortex__signal.option.hitec", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.hitec").ToUpper();
 			break;
 		case CortexModel.CortexInputSignal.PPM_SUM:
-			text += Loca.Translate("Cortex__signal.option.ppm", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.ppm").ToUpper();
 			break;
 		case CortexModel.CortexInputSignal.SRXL:
-			text += Loca.Translate("Cortex__signal.option.srxl", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.srxl").ToUpper();
 			break;
 		case CortexModel.CortexInputSignal.SPEKTRUM_SAT:
-			text += Loca.Translate("Cortex__signal.option.spektrumsat", new TranslateOption[0]).ToUpper();
+			text += Loca.Translate("Cortex__signal.option.spektrumsat").ToUpper();
 			break;
 		}
 		this.bindings.inputSignal.text = text;

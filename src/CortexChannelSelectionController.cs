@@ -67,11 +67,11 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 		this.bindings.channelToggles[i].isOn = active;
 		if (!active)
 		{
-			this.bindings.channelToggles[i].GetComponentInChildren<Text>().text = Loca.Translate("Cortex__deselection.channel.off", new TranslateOption[0]);
+			this.bindings.channelToggles[i].GetComponentInChildren<Text>().text = Loca.Translate("Cortex__deselection.channel.off");
 		}
 		else
 		{
-			this.bindings.channelToggles[i].GetComponentInChildren<Text>().text = Loca.Translate("Cortex__deselection.channel.on", new TranslateOption[0]);
+			this.bindings.channelToggles[i].GetComponentInChildren<Text>().text = Loca.Translate("Cortex__deselection.channel.on");
 		}
 	}
 
@@ -84,7 +84,7 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 				if (this.cortexModel.IsChannelStabilized(i))
 				{
 					this.ActivateChannel(i);
-					this.bindings.channelGainSliders[i].value = (float)this.cortexModel.getBank1ChannelGyroGain(i);
+					this.bindings.channelGainSliders[i].value = this.cortexModel.getBank1ChannelGyroGain(i);
 					bool selected = this.cortexModel.getBank1ChannelSelection(i);
 					this.SetChannelActivity(i, selected);
 				}
@@ -102,7 +102,7 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 				if (this.cortexModel.IsChannelStabilized(j))
 				{
 					this.ActivateChannel(j);
-					this.bindings.channelGainSliders[j].value = (float)this.cortexModel.getBank2ChannelGyroGain(j);
+					this.bindings.channelGainSliders[j].value = this.cortexModel.getBank2ChannelGyroGain(j);
 					bool selected = this.cortexModel.getBank2ChannelSelection(j);
 					this.SetChannelActivity(j, selected);
 				}
@@ -139,7 +139,7 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 	{
 		if (this.bindings.channelToggles[channel].isOn)
 		{
-			this.bindings.channelToggles[channel].GetComponentInChildren<Text>().text = Loca.Translate("Cortex__deselection.channel.on", new TranslateOption[0]);
+			this.bindings.channelToggles[channel].GetComponentInChildren<Text>().text = Loca.Translate("Cortex__deselection.channel.on");
 			this.bindings.channelGainSliders[channel].transform.parent.gameObject.SetActive(true);
 			if (this.selectedBank == 1)
 			{
@@ -152,7 +152,7 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 		}
 		else
 		{
-			this.bindings.channelToggles[channel].GetComponentInChildren<Text>().text = Loca.Translate("Cortex__deselection.channel.off", new TranslateOption[0]);
+			this.bindings.channelToggles[channel].GetComponentInChildren<Text>().text = Loca.Translate("Cortex__deselection.channel.off");
 			this.bindings.channelGainSliders[channel].transform.parent.gameObject.SetActive(false);
 			if (this.selectedBank == 1)
 			{

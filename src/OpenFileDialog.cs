@@ -70,7 +70,6 @@ public class OpenFileDialog : SingletonComponent<OpenFileDialog> {
 		// Cancelling leaves SelectedPath at dataPath, and that path is returned.
 		dlg.ShowDialog();
 
-		string dirname = dlg.SelectedPath;
-		return dirname;
+		return dlg.SelectedPath;
 	}
 }

@@ -337,8 +337,7 @@ public class SetupAssiController : SingletonComponent<SetupAssiController>
             end = end + ScenesAndText[x].Steps.Length;
             if (end > step)
             {
-                int newStep = (step - start);
-                return newStep;
+                return step - start;
             }
         }
         return 0;

@@ -6,10 +6,6 @@ public class SwashController : SceneController
 {
     private SwashBindings bindings;
 
-    public SwashController()
-    {
-    }
-
     public override void Awake()
     {
         base.Awake();
@@ -20,7 +16,7 @@ public class SwashController : SceneController
     private void SetPanelServoReversedVisible(bool visible)
     {
         this.ToggleServoPanels(visible, visible, visible, visible);
-        ((Component) this.bindings.imageSwash).gameObject.SetActive(visible);
+        this.bindings.imageSwash.gameObject.SetActive(visible);
     }
 
     public override void Init()
@@ -118,74 +114,74 @@ public class SwashController : SceneController
 
     private void ToggleServoPanels(bool showServo1, bool showServo2, bool showServo3, bool showServo4)
     {
-        if ((Object) this.bindings.panelServo1 != (Object) null)
-            ((Component) this.bindings.panelServo1).gameObject.SetActive(showServo1);
-        if ((Object) this.bindings.panelServo2 != (Object) null)
-            ((Component) this.bindings.panelServo2).gameObject.SetActive(showServo2);
-        if ((Object) this.bindings.panelServo3 != (Object) null)
-            ((Component) this.bindings.panelServo3).gameObject.SetActive(showServo3);
-        if (!((Object) this.bindings.panelServo4 != (Object) null))
+        if (this.bindings.panelServo1 != null)
+            this.bindings.panelServo1.gameObject.SetActive(showServo1);
+        if (this.bindings.panelServo2 != null)
+            this.bindings.panelServo2.gameObject.SetActive(showServo2);
+        if (this.bindings.panelServo3 != null)
+            this.bindings.panelServo3.gameObject.SetActive(showServo3);
+        if (this.bindings.panelServo4 == null)
             return;
-        ((Component) this.bindings.panelServo4).gameObject.SetActive(showServo4);
+        this.bindings.panelServo4.gameObject.SetActive(showServo4);
     }
 
     public void OnSwashTypeChanged()
     {
         AxonModel.AxonSwashType axonSwashType = (AxonModel.AxonSwashType) this.bindings.swashType.value;
         this.axonModel.SwashType = axonSwashType;
-        ((Component) this.bindings.imageSwash).gameObject.SetActive(true);
+        this.bindings.imageSwash.gameObject.SetActive(true);
         switch (axonSwashType)
         {
             case AxonModel.AxonSwashType.H1:
                 this.bindings.imageSwash.sprite = this.bindings.spriteSwashH1;
-                ((Graphic) this.bindings.imageSwash).rectTransform.sizeDelta = new Vector2(120f, 44f);
+                this.bindings.imageSwash.rectTransform.sizeDelta = new Vector2(120f, 44f);
                 this.ToggleServoPanels(true, true, true, false);
-                ((Graphic) this.bindings.panelServo1).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO1_POS_H1;
-                ((Graphic) this.bindings.panelServo2).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO2_POS_H1;
-                ((Graphic) this.bindings.panelServo3).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO3_POS_H1;
+                this.bindings.panelServo1.rectTransform.anchoredPosition = SwashController.SERVO1_POS_H1;
+                this.bindings.panelServo2.rectTransform.anchoredPosition = SwashController.SERVO2_POS_H1;
+                this.bindings.panelServo3.rectTransform.anchoredPosition = SwashController.SERVO3_POS_H1;
                 break;
             case AxonModel.AxonSwashType.H3_120:
                 this.bindings.imageSwash.sprite = this.bindings.spriteSwashH3_120;
-                ((Graphic) this.bindings.imageSwash).rectTransform.sizeDelta = new Vector2(120f, 120f);
+                this.bindings.imageSwash.rectTransform.sizeDelta = new Vector2(120f, 120f);
                 this.ToggleServoPanels(true, true, true, false);
-                ((Graphic) this.bindings.panelServo1).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO1_POS_H3_120;
-                ((Graphic) this.bindings.panelServo2).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO2_POS_H3_120;
-                ((Graphic) this.bindings.panelServo3).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO3_POS_H3_120;
+                this.bindings.panelServo1.rectTransform.anchoredPosition = SwashController.SERVO1_POS_H3_120;
+                this.bindings.panelServo2.rectTransform.anchoredPosition = SwashController.SERVO2_POS_H3_120;
+                this.bindings.panelServo3.rectTransform.anchoredPosition = SwashController.SERVO3_POS_H3_120;
                 break;
             case AxonModel.AxonSwashType.H3_140:
                 this.bindings.imageSwash.sprite = this.bindings.spriteSwashH3_140;
-                ((Graphic) this.bindings.imageSwash).rectTransform.sizeDelta = new Vector2(120f, 120f);
+                this.bindings.imageSwash.rectTransform.sizeDelta = new Vector2(120f, 120f);
                 this.ToggleServoPanels(true, true, true, false);
-                ((Graphic) this.bindings.panelServo1).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO1_POS_H3_140;
-                ((Graphic) this.bindings.panelServo2).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO2_POS_H3_140;
-                ((Graphic) this.bindings.panelServo3).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO3_POS_H3_140;
+                this.bindings.panelServo1.rectTransform.anchoredPosition = SwashController.SERVO1_POS_H3_140;
+                this.bindings.panelServo2.rectTransform.anchoredPosition = SwashController.SERVO2_POS_H3_140;
+                this.bindings.panelServo3.rectTransform.anchoredPosition = SwashController.SERVO3_POS_H3_140;
                 break;
             case AxonModel.AxonSwashType.H3_H4:
                 this.bindings.imageSwash.sprite = this.bindings.spriteSwashH3_H4;
-                ((Graphic) this.bindings.imageSwash).rectTransform.sizeDelta = new Vector2(120f, 120f);
+                this.bindings.imageSwash.rectTransform.sizeDelta = new Vector2(120f, 120f);
                 this.ToggleServoPanels(true, true, true, true);
-                ((Graphic) this.bindings.panelServo1).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO1_POS_H3_H4;
-                ((Graphic) this.bindings.panelServo2).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO2_POS_H3_H4;
-                ((Graphic) this.bindings.panelServo3).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO3_POS_H3_H4;
-                ((Graphic) this.bindings.panelServo4).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO4_POS_H3_H4;
+                this.bindings.panelServo1.rectTransform.anchoredPosition = SwashController.SERVO1_POS_H3_H4;
+                this.bindings.panelServo2.rectTransform.anchoredPosition = SwashController.SERVO2_POS_H3_H4;
+                this.bindings.panelServo3.rectTransform.anchoredPosition = SwashController.SERVO3_POS_H3_H4;
+                this.bindings.panelServo4.rectTransform.anchoredPosition = SwashController.SERVO4_POS_H3_H4;
                 break;
             case AxonModel.AxonSwashType.H4:
                 this.bindings.imageSwash.sprite = this.bindings.spriteSwashH4;
-                ((Graphic) this.bindings.imageSwash).rectTransform.sizeDelta = new Vector2(120f, 120f);
+                this.bindings.imageSwash.rectTransform.sizeDelta = new Vector2(120f, 120f);
                 this.ToggleServoPanels(true, true, true, true);
-                ((Graphic) this.bindings.panelServo1).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO1_POS_H4;
-                ((Graphic) this.bindings.panelServo2).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO2_POS_H4;
-                ((Graphic) this.bindings.panelServo3).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO3_POS_H4;
-                ((Graphic) this.bindings.panelServo4).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO4_POS_H4;
+                this.bindings.panelServo1.rectTransform.anchoredPosition = SwashController.SERVO1_POS_H4;
+                this.bindings.panelServo2.rectTransform.anchoredPosition = SwashController.SERVO2_POS_H4;
+                this.bindings.panelServo3.rectTransform.anchoredPosition = SwashController.SERVO3_POS_H4;
+                this.bindings.panelServo4.rectTransform.anchoredPosition = SwashController.SERVO4_POS_H4;
                 break;
             case AxonModel.AxonSwashType.TANDEM:
                 this.bindings.imageSwash.sprite = this.bindings.spriteSwashTandem;
-                ((Graphic) this.bindings.imageSwash).rectTransform.sizeDelta = new Vector2(120f, 240f);
+                this.bindings.imageSwash.rectTransform.sizeDelta = new Vector2(120f, 240f);
                 this.ToggleServoPanels(true, true, true, true);
-                ((Graphic) this.bindings.panelServo1).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO1_POS_TANDEM;
-                ((Graphic) this.bindings.panelServo2).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO2_POS_TANDEM;
-                ((Graphic) this.bindings.panelServo3).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO3_POS_TANDEM;
-                ((Graphic) this.bindings.panelServo4).rectTransform.anchoredPosition = (Vector2) SwashController.SERVO4_POS_TANDEM;
+                this.bindings.panelServo1.rectTransform.anchoredPosition = SwashController.SERVO1_POS_TANDEM;
+                this.bindings.panelServo2.rectTransform.anchoredPosition = SwashController.SERVO2_POS_TANDEM;
+                this.bindings.panelServo3.rectTransform.anchoredPosition = SwashController.SERVO3_POS_TANDEM;
+                this.bindings.panelServo4.rectTransform.anchoredPosition = SwashController.SERVO4_POS_TANDEM;
                 break;
         }
         if (axonSwashType == AxonModel.AxonSwashType.H1)
@@ -274,7 +270,7 @@ public class SwashController : SceneController
 
     public void OnSwashRotationValueChanged()
     {
-        if (!((Object) this.bindings.swashRotation != (Object) null) || !this.SceneInitialized)
+        if (this.bindings.swashRotation == null || !this.SceneInitialized)
             return;
         this.axonModel.SwashRotation = this.bindings.swashRotation.Value;
     }
@@ -309,42 +305,42 @@ public class SwashController : SceneController
 
     public void OnServoTravelAileronValueChanged()
     {
-        if (!((Object) this.bindings.servoTravelAileron != (Object) null) || !this.SceneInitialized)
+        if (this.bindings.servoTravelAileron == null || !this.SceneInitialized)
             return;
         this.axonModel.ServoTravelAileron = this.bindings.servoTravelAileron.Value;
     }
 
     public void OnServoTravelElevatorValueChanged()
     {
-        if (!((Object) this.bindings.servoTravelElevator != (Object) null) || !this.SceneInitialized)
+        if (this.bindings.servoTravelElevator == null || !this.SceneInitialized)
             return;
         this.axonModel.ServoTravelElevator = this.bindings.servoTravelElevator.Value;
     }
 
     public void OnServoTravelPitchValueChanged()
     {
-        if (!((Object) this.bindings.servoTravelPitch != (Object) null) || !this.SceneInitialized)
+        if (this.bindings.servoTravelPitch == null || !this.SceneInitialized)
             return;
         this.axonModel.ServoTravelPitch = this.bindings.servoTravelPitch.Value;
     }
 
     public void OnPitchOffsetValueChanged()
     {
-        if (!((Object) this.bindings.pitchOffset != (Object) null) || !this.SceneInitialized)
+        if (this.bindings.pitchOffset == null || !this.SceneInitialized)
             return;
         this.axonModel.PitchOffset = this.bindings.pitchOffset.Value;
     }
 
     public void OnServoTailTravelLeftValueChanged()
     {
-        if (!((Object) this.bindings.servoTailTravelLeft != (Object) null) || !this.SceneInitialized)
+        if (this.bindings.servoTailTravelLeft == null || !this.SceneInitialized)
             return;
         this.axonModel.TailTravelNeg = this.bindings.servoTailTravelLeft.Value;
     }
 
     public void OnServoTailTravelRightValueChanged()
     {
-        if (!((Object) this.bindings.servoTailTravelRight != (Object) null) || !this.SceneInitialized)
+        if (this.bindings.servoTailTravelRight == null || !this.SceneInitialized)
             return;
         this.axonModel.TailTravelPos = this.bindings.servoTailTravelRight.Value;
     }

@@ -33,8 +33,7 @@ public class ValueStepSlider : Slider {
 				if (m_ValueStep >= 1)
 				{
 					// Example: a stored value of 7 with ValueStep 5 reads as 5 * Round(1.4) = 5.
-					var tmp = ValueStep * Mathf.Round(m_Value / ValueStep);
-					return tmp;
+					return ValueStep * Mathf.Round(m_Value / ValueStep);
 				}
 				return Mathf.Round(m_Value);
 
@@ -48,8 +47,7 @@ public class ValueStepSlider : Slider {
 			Set(value, true);
 			if (m_ValueStep >= 1)
 			{
-				var tmp = ValueStep * Mathf.Round(m_Value / ValueStep);
-				Set(tmp, true);
+				Set(ValueStep * Mathf.Round(m_Value / ValueStep), true);
 			}
 
 

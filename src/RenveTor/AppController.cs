@@ -319,7 +319,7 @@ namespace RenveTor {
                             } else if (axonModel == null) {
 
                                 fixed (NativeMethods.bd32_t* bd32 = &RenveTorProcess.BD32_ARRAY) {
-                                    axonModel = (AxonModel)axonAdapter.GetModelFromBDProcess(bd32);
+                                    axonModel = axonAdapter.GetModelFromBDProcess(bd32);
                                 }
                                 axonModel.IsDirty = false;
                                 Debug.Log(axonModel);

@@ -25,9 +25,6 @@ namespace RenveTor
         /// </summary>
         private float timePassed = 0.0f;
 
-        public StartControllerM() : base()
-        {
-        }
         /// <summary>
         /// A stored SetupWizardStep of 0 leaves ResumeFromStep untouched, and any other value
         /// resumes one step earlier, so stored step 3 gives ResumeFromStep 2. The wizard panel
