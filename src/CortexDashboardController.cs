@@ -35,9 +35,9 @@ public class CortexDashboardController : SceneController
 		if (this.bindings.bluetoothDeviceId != null && base.SceneInitialized)
 		{
 			string text = this.bindings.bluetoothDeviceId.text;
-			if (text.Length > 16)
+			if (text.Length > MAX_LENGTH_DEVICE_ID)
 			{
-				text = text.Substring(0, 16);
+				text = text.Substring(0, MAX_LENGTH_DEVICE_ID);
 				UnityEngine.Debug.Log("selected value truncated to " + text);
 				this.bindings.bluetoothDeviceId.text = text;
 			}
