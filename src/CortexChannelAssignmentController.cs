@@ -179,12 +179,12 @@ public class CortexChannelAssignmentController : SceneController
 
 	private unsafe void BindSpektrumSat()
 	{
-		fixed (RenveTor.NativeMethods.bd32_t* ptr = &RenveTor.RenveTorProcess.BD32_ARRAY)
+		fixed (RenveTor.NativeMethods.bd32_t* bd32 = &RenveTor.RenveTorProcess.BD32_ARRAY)
 		{
-			this.cortexAdapter.WriteInputSignalSpektrumSat(this.cortexModel, ptr);
-			this.cortexAdapter.BindSpektrumSat(ptr, this.cortexModel.BindSpektrumSat);
-			this.cortexAdapter.UpdateInputSignalFromBDProcess(this.cortexModel, ptr);
-			this.cortexAdapter.UpdateOutputSignalFromBDProcess(this.cortexModel, ptr);
+			this.cortexAdapter.WriteInputSignalSpektrumSat(this.cortexModel, bd32);
+			this.cortexAdapter.BindSpektrumSat(bd32, this.cortexModel.BindSpektrumSat);
+			this.cortexAdapter.UpdateInputSignalFromBDProcess(this.cortexModel, bd32);
+			this.cortexAdapter.UpdateOutputSignalFromBDProcess(this.cortexModel, bd32);
 		}
 		this.ShowInputSignal();
 		this.ShowOutputSignal();

@@ -40,9 +40,9 @@ public class CortexChannelSelectionController : CortexBankedSceneController
 	{
 		if (this.cortexModel != null)
 		{
-			fixed (RenveTor.NativeMethods.bd32_t* ptr = &RenveTor.RenveTorProcess.BD32_ARRAY)
+			fixed (RenveTor.NativeMethods.bd32_t* bd32 = &RenveTor.RenveTorProcess.BD32_ARRAY)
 			{
-				this.cortexAdapter.UpdateStabilizedChannels(this.cortexModel, ptr);
+				this.cortexAdapter.UpdateStabilizedChannels(this.cortexModel, bd32);
 			}
 		}
 	}

@@ -39,17 +39,17 @@ public class CortexDiagnosisController : SceneController
 
     private unsafe void LockServos()
     {
-        fixed (RenveTor.NativeMethods.bd32_t* tmp = &global::RenveTor.RenveTorProcess.BD32_ARRAY)
+        fixed (RenveTor.NativeMethods.bd32_t* bd32 = &global::RenveTor.RenveTorProcess.BD32_ARRAY)
         {
-            cortexAdapter.LockServos(tmp);
+            cortexAdapter.LockServos(bd32);
         }
     }
 
     private unsafe void UnlockServos()
     {
-        fixed (RenveTor.NativeMethods.bd32_t* tmp = &global::RenveTor.RenveTorProcess.BD32_ARRAY)
+        fixed (RenveTor.NativeMethods.bd32_t* bd32 = &global::RenveTor.RenveTorProcess.BD32_ARRAY)
         {
-            cortexAdapter.SetSetupStateZero(tmp);
+            cortexAdapter.SetSetupStateZero(bd32);
         }
     }
 
@@ -85,9 +85,9 @@ public class CortexDiagnosisController : SceneController
 
         if(cortexModel != null)
         {
-            fixed (RenveTor.NativeMethods.bd32_t* tmp = &global::RenveTor.RenveTorProcess.BD32_ARRAY)
+            fixed (RenveTor.NativeMethods.bd32_t* bd32 = &global::RenveTor.RenveTorProcess.BD32_ARRAY)
             {
-                cortexAdapter.UpdateDiagnosisValues(cortexModel, tmp);
+                cortexAdapter.UpdateDiagnosisValues(cortexModel, bd32);
             }
 
             if (bindings.diagnosisAileron != null)
@@ -124,9 +124,9 @@ public class CortexDiagnosisController : SceneController
 
     public unsafe void OnClickButtonGetFailsafeValues()
     {
-        fixed (RenveTor.NativeMethods.bd32_t* tmp = &global::RenveTor.RenveTorProcess.BD32_ARRAY)
+        fixed (RenveTor.NativeMethods.bd32_t* bd32 = &global::RenveTor.RenveTorProcess.BD32_ARRAY)
         {
-            cortexAdapter.TeachInFailsafeValues(tmp);
+            cortexAdapter.TeachInFailsafeValues(bd32);
         }
         StartCoroutine(StopDeviceConnectionCheckerThreadDelayed());
 

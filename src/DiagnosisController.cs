@@ -63,16 +63,16 @@ public class DiagnosisController : SceneController
 
     private unsafe void LockServos()
     {
-        fixed (RenveTor.NativeMethods.bd32_t* tmp = &global::RenveTor.RenveTorProcess.BD32_ARRAY)
+        fixed (RenveTor.NativeMethods.bd32_t* bd32 = &global::RenveTor.RenveTorProcess.BD32_ARRAY)
         {
-            axonAdapter.LockServos(tmp);
+            axonAdapter.LockServos(bd32);
         }
     }
     private unsafe void UnlockServos()
     {
-        fixed (RenveTor.NativeMethods.bd32_t* tmp = &global::RenveTor.RenveTorProcess.BD32_ARRAY)
+        fixed (RenveTor.NativeMethods.bd32_t* bd32 = &global::RenveTor.RenveTorProcess.BD32_ARRAY)
         {
-            axonAdapter.SetSetupStateZero(tmp);
+            axonAdapter.SetSetupStateZero(bd32);
         }
     }
 
@@ -82,9 +82,9 @@ public class DiagnosisController : SceneController
 
         if(axonModel != null)
         {
-            fixed (RenveTor.NativeMethods.bd32_t* tmp = &global::RenveTor.RenveTorProcess.BD32_ARRAY)
+            fixed (RenveTor.NativeMethods.bd32_t* bd32 = &global::RenveTor.RenveTorProcess.BD32_ARRAY)
             {
-                axonAdapter.UpdateDiagnosisValues(axonModel, tmp);
+                axonAdapter.UpdateDiagnosisValues(axonModel, bd32);
             }
 
             if (bindings.diagnosisAileron != null)

@@ -48,9 +48,9 @@ public class HeadTailController : BankedSceneController
 
     private unsafe void UpdateGyroAvailability()
     {
-        fixed (NativeMethods.bd32_t* axon_ = &RenveTorProcess.BD32_ARRAY)
+        fixed (NativeMethods.bd32_t* bd32 = &RenveTorProcess.BD32_ARRAY)
         {
-            axonAdapter.UpdateGyroAvailabilityValues(axonModel, axon_);
+            axonAdapter.UpdateGyroAvailabilityValues(axonModel, bd32);
         }
     }
 

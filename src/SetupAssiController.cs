@@ -402,9 +402,9 @@ public class SetupAssiController : SingletonComponent<SetupAssiController>
 
     public unsafe void SetSetupStateZero()
     {
-        fixed (NativeMethods.bd32_t* pointer = &RenveTorProcess.BD32_ARRAY)
+        fixed (NativeMethods.bd32_t* bd32 = &RenveTorProcess.BD32_ARRAY)
 	    {
-            AppController.instance.AxonAdapter.SetSetupStateZero(pointer);
+            AppController.instance.AxonAdapter.SetSetupStateZero(bd32);
     }
 }
 }

@@ -102,14 +102,14 @@ public class SwashController : SceneController
 
     private unsafe void SetSetupStateNoClip()
     {
-        fixed (NativeMethods.bd32_t* bd32TPtr = &RenveTorProcess.BD32_ARRAY)
-            this.axonAdapter.SetSetupStateNoClip(bd32TPtr);
+        fixed (NativeMethods.bd32_t* bd32 = &RenveTorProcess.BD32_ARRAY)
+            this.axonAdapter.SetSetupStateNoClip(bd32);
     }
 
     private unsafe void SetSetupStateZero()
     {
-        fixed (NativeMethods.bd32_t* bd32TPtr = &RenveTorProcess.BD32_ARRAY)
-            this.axonAdapter.SetSetupStateZero(bd32TPtr);
+        fixed (NativeMethods.bd32_t* bd32 = &RenveTorProcess.BD32_ARRAY)
+            this.axonAdapter.SetSetupStateZero(bd32);
     }
 
     private void ToggleServoPanels(bool showServo1, bool showServo2, bool showServo3, bool showServo4)

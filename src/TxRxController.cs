@@ -131,26 +131,26 @@ public class TxRxController : SceneController
     public unsafe void OnClickButtonBindSpektrumSatDSM2()
     {
         this.axonModel.BindSpektrumSat = AxonModel.AxonBindSpektrumSat.DSM2;
-        fixed (NativeMethods.bd32_t* fivePacketsPtr = &RenveTorProcess.BD32_ARRAY)
+        fixed (NativeMethods.bd32_t* bd32 = &RenveTorProcess.BD32_ARRAY)
         {
-            this.axonAdapter.BindSpektrumSat(fivePacketsPtr, this.axonModel.BindSpektrumSat);
+            this.axonAdapter.BindSpektrumSat(bd32, this.axonModel.BindSpektrumSat);
         }
     }
 
     public unsafe void OnClickButtonBindSpektrumSatDSMX()
     {
         this.axonModel.BindSpektrumSat = AxonModel.AxonBindSpektrumSat.DSMX;
-        fixed (NativeMethods.bd32_t* fivePacketsPtr = &RenveTorProcess.BD32_ARRAY)
+        fixed (NativeMethods.bd32_t* bd32 = &RenveTorProcess.BD32_ARRAY)
         {
-            this.axonAdapter.BindSpektrumSat(fivePacketsPtr, this.axonModel.BindSpektrumSat);
+            this.axonAdapter.BindSpektrumSat(bd32, this.axonModel.BindSpektrumSat);
         }
     }
 
     public unsafe void OnClickButtonGetFailsafeValues()
     {
-        fixed (NativeMethods.bd32_t* fivePacketsPtr = &RenveTorProcess.BD32_ARRAY)
+        fixed (NativeMethods.bd32_t* bd32 = &RenveTorProcess.BD32_ARRAY)
         {
-            this.axonAdapter.TeachInFailsafeValues(fivePacketsPtr);
+            this.axonAdapter.TeachInFailsafeValues(bd32);
         }
         this.StartCoroutine(this.StopDeviceConnectionCheckerThreadDelayed());
     }
@@ -177,9 +177,9 @@ public class TxRxController : SceneController
 
     private unsafe void UpdateFailsafeValues()
     {
-        fixed (NativeMethods.bd32_t* fivePacketsPtr = &RenveTorProcess.BD32_ARRAY)
+        fixed (NativeMethods.bd32_t* bd32 = &RenveTorProcess.BD32_ARRAY)
         {
-            this.axonAdapter.UpdateFailsafeValues(this.axonModel, fivePacketsPtr);
+            this.axonAdapter.UpdateFailsafeValues(this.axonModel, bd32);
         }
     }
 

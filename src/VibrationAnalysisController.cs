@@ -27,9 +27,9 @@ public class VibrationAnalysisController : SceneController
     {
         if (this.axonModel != null)
         {
-            fixed (NativeMethods.bd32_t* fivePacketsPtr = &RenveTorProcess.BD32_ARRAY)
+            fixed (NativeMethods.bd32_t* bd32 = &RenveTorProcess.BD32_ARRAY)
             {
-                this.axonAdapter.UpdateVibrationAnalysisValues(this.axonModel, fivePacketsPtr);
+                this.axonAdapter.UpdateVibrationAnalysisValues(this.axonModel, bd32);
             }
 
             this.UpdateVibrationStateHead();
