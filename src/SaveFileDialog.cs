@@ -14,7 +14,7 @@ public class SaveFileDialog : SingletonComponent<SaveFileDialog> {
 	public string FileTypes = "xml,XML";
 	public string filename = "config.xml";
 
-	public string SafeFileDialog () {
+	public string SaveDialog () {
 		string filter = string.Empty;
 		// Builds the same description/pattern filter as the open dialog, with one pair for each
 		// comma-separated extension.

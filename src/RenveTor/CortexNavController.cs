@@ -36,7 +36,7 @@ namespace RenveTor
         public void OnSaveButtonClick()
         {
 
-            string path = saveFileDialog.SafeFileDialog();
+            string path = saveFileDialog.SaveDialog();
             
             if (!string.IsNullOrEmpty(path))
             {

@@ -23,7 +23,7 @@ namespace RenveTor
 
         public void OnSaveButtonClick()
         {
-            String path = saveFileDialog.SafeFileDialog();
+            String path = saveFileDialog.SaveDialog();
             if (!String.IsNullOrEmpty(path))
             {
                 Save(path);
