@@ -2,7 +2,7 @@ using uGUIPanelManager;
 using UnityEngine;
 
 /// <summary>
-/// Controls everything regarding the Axon diagnosis view.
+/// Controls everything regarding the Cortex diagnosis view.
 /// </summary>
 public class CortexDiagnosisController : SceneController
 {
