@@ -50,7 +50,7 @@ public abstract class ScreenTest : ProgramTest
 
 public class AxonScreenTests : ScreenTest
 {
-    [Fact] // job 6
+    [Fact]
     public void LanguageFollowsTheSystemFirstThenTheChosenButton()
     {
         var culture = Thread.CurrentThread.CurrentUICulture;
@@ -81,7 +81,7 @@ public class AxonScreenTests : ScreenTest
         Assert.Equal(LOCA_LANG.DE_DE, Model.SelectedLanguage);
     }
 
-    [Fact] // job 9
+    [Fact]
     public void ExpertOpensMainAndDashboardAndHomeReturnsToStart()
     {
         OpenExpert();
@@ -92,7 +92,7 @@ public class AxonScreenTests : ScreenTest
         Assert.True(Until(() => Shown("Start") && GameObject.Find("Main") == null));
     }
 
-    [Fact] // job 9, the Cortex branch
+    [Fact] // the Cortex branch
     public void ExpertOpensTheCortexScreensForACortex()
     {
         OpenExpert("40");
@@ -100,7 +100,7 @@ public class AxonScreenTests : ScreenTest
         Assert.False(Shown("Main") || Shown("Dashboard"));
     }
 
-    [Fact] // job 10
+    [Fact]
     public void DashboardShowsTheDeviceAndStoresItsSettings()
     {
         string firmware = OpenExpert();
@@ -124,7 +124,7 @@ public class AxonScreenTests : ScreenTest
         Assert.Equal(new Vector3(0, 90, 0), Model.MountingOrientation);
     }
 
-    [Fact] // job 11
+    [Fact]
     public void ModelSizeAppliesThePresetsAndCancelRestoresTheFlightStyle()
     {
         OpenExpert();
@@ -145,7 +145,7 @@ public class AxonScreenTests : ScreenTest
         Assert.Equal(65, Model.Bank3HeadGain);
     }
 
-    [Fact] // job 12, the screen
+    [Fact]
     public void TxRxEditsChannelsFailsafeInputSignalAndDualRx()
     {
         OpenExpert();
@@ -192,7 +192,7 @@ public class AxonScreenTests : ScreenTest
         Assert.True(On(b.panelAux));
     }
 
-    [Fact] // job 13
+    [Fact]
     public void SwashTypePicksImageAndServosAndTheScreenHoldsTheNoClipState()
     {
         OpenExpert();
@@ -228,7 +228,7 @@ public class AxonScreenTests : ScreenTest
         Assert.True(Until(() => Device.setup_state == 0 && Shown("Start")));
     }
 
-    [Fact] // job 14
+    [Fact]
     public void HeadTailEditsEachBankCopiesABankAndRefreshes()
     {
         OpenExpert();
@@ -253,7 +253,7 @@ public class AxonScreenTests : ScreenTest
         Assert.True(Until(() => b.gyroGainTail.Value == 77, 2));
     }
 
-    [Fact] // job 15
+    [Fact]
     public void GovernorModeShowsItsPanelsAndValuesAreStoredPerBank()
     {
         OpenExpert();
@@ -281,7 +281,7 @@ public class AxonScreenTests : ScreenTest
         Assert.Equal(50, Model.Bank1ProportionalHardness);
     }
 
-    [Fact] // job 16
+    [Fact]
     public void HorizonScaleHidesTheRescueClimbRate()
     {
         OpenExpert();
@@ -298,7 +298,7 @@ public class AxonScreenTests : ScreenTest
         Assert.Equal("35", Do("rescueClimbRate ?"));
     }
 
-    [Fact] // job 17
+    [Fact]
     public void DiagnosisLocksTheServosShowsLiveValuesAndUnlocksOnLeavingAndOnQuit()
     {
         string firmware = OpenExpert();
@@ -324,7 +324,7 @@ public class AxonScreenTests : ScreenTest
         Assert.Equal(0, Device.setup_state);
     }
 
-    [Fact] // job 18
+    [Fact]
     public void VibrationAnalysisColoursThePartThatVibrates()
     {
         OpenExpert();
@@ -350,7 +350,7 @@ public class AxonScreenTests : ScreenTest
         Assert.Equal(new[] { "255,0,0", "132,132,132", "132,132,132" }, images.Select(Rgb));
     }
 
-    [Fact] // job 19
+    [Fact]
     public void SaveWritesTheSettingsLoadMergesThemAndTheChecksOpenPopups()
     {
         OpenExpert();
@@ -387,7 +387,7 @@ public class AxonScreenTests : ScreenTest
         Assert.Equal("NO PERMISSION TO SAVE HERE.", Do("infoText ?"));
     }
 
-    [Fact] // job 20
+    [Fact]
     public void SetupWizardStepsSkipsDualRxForPpmResumesAndFinishes()
     {
         // from the menu while the receiver screen is open: the wizard's own receiver step takes over

@@ -7,7 +7,7 @@ using RenveTor;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The start screen and the device: connecting, firmware, reset, device commands (jobs 1-5, 7, 8, 12).</summary>
+/// <summary>The start screen and the device: connecting, firmware, reset, device commands.</summary>
 public class DeviceTests : ProgramTest
 {
     static StartBindings StartScreen => Find<StartBindings>();

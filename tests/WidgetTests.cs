@@ -7,7 +7,7 @@ using Xunit;
 
 public class WidgetTests : ScreenTest
 {
-    [Fact] // job 28
+    [Fact]
     public void InformationPopupShowsTheTranslatedMessageAndOkHidesIt()
     {
         Start(noDevice: true);
@@ -20,7 +20,7 @@ public class WidgetTests : ScreenTest
         Assert.False(Shown("InformationPopup"));
     }
 
-    [Fact] // job 29
+    [Fact]
     public void HelpButtonOpensTheTranslatedHelpOnceAndThenToggles()
     {
         OpenExpert();
@@ -35,7 +35,7 @@ public class WidgetTests : ScreenTest
         Assert.Single(UnityEngine.Object.FindObjectsOfType<HelpTextComponent>());
     }
 
-    [Fact] // job 30
+    [Fact]
     public void RadialSliderStepsWithinItsRangeFollowsThePointerAndFills()
     {
         OpenExpert();
@@ -87,7 +87,7 @@ public class WidgetTests : ScreenTest
         Assert.True(halfFillMiddle.fillClockwise);
     }
 
-    [Fact] // job 30: the toggles' labels
+    [Fact]
     public void ToggleLabelsAreLightWhenOnAndDarkWhenOff()
     {
         OpenExpert();
@@ -101,7 +101,7 @@ public class WidgetTests : ScreenTest
         Assert.Equal("26,27,27", Rgb(norm));
     }
 
-    [Fact] // job 30: the sliders no screen of the Player holds
+    [Fact] // sliders that no screen of the Player holds
     public void ValueStepSliderSnapsAndTextSliderShowsItsValue()
     {
         var stepText = new GameObject("ButtonSliderText").AddComponent<Text>();
@@ -124,7 +124,7 @@ public class WidgetTests : ScreenTest
         Assert.Equal("7", text.text);
     }
 
-    [Fact] // job 31, on the start screen
+    [Fact]
     public void StartScreenHidesTheLogoLabelSpinsAndFlickers()
     {
         Start(noDevice: true);
@@ -146,7 +146,7 @@ public class WidgetTests : ScreenTest
         Assert.True(Until(() => Find<StartBindings>().AxonLogo.activeSelf && labelShown()));
     }
 
-    [Fact] // job 31, on the expert screens
+    [Fact]
     public void ConnectionColourOrientationLabelListSizeAndOneEventSystem()
     {
         OpenExpert();
@@ -178,7 +178,7 @@ public class WidgetTests : ScreenTest
         Assert.Same(eventSystem, Assert.Single(UnityEngine.Object.FindObjectsOfType<StandaloneInputModule>()));
     }
 
-    [Fact] // job 32
+    [Fact]
     public void VersionIsStoredOnFirstStartAndMeetsADeviceAskingFor101()
     {
         Start(minimalSoftware: "101");
