@@ -1,6 +1,5 @@
 using RenveTor;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class SwashController : SceneController
 {
