@@ -120,15 +120,6 @@ public class SensorOrientation : MonoBehaviour {
 		Debug.Log ("TAnslation not found");
 	}
 
-	public bool Vector3Compare(Vector3 a, Vector3 b) {
-		if (Mathf.Abs (a.x - b.x) < 0.1f
-		    && Mathf.Abs (a.y - b.y) < 0.1f
-		    && Mathf.Abs (a.z - b.z) < 0.1f) {
-			return true;
-		}
-		return false;
-	}
-
 	/// <summary>
 	/// Applies X, then Z, then Y, the same order ApplyRotation uses. The result is copied to the
 	/// model so it jumps there instead of easing.
